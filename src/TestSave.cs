@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+public class TestSave : MonoBehaviour
+{
+
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+
+	}
+
+		
+}
