@@ -71,3 +71,21 @@ public class FbScoreAppData
     public string name;
     public string Namespace;
 }
+
+//me
+public class FacebookPictureData {
+    public string url;
+}
+public class FacebookPicture {
+    public FacebookPictureData data;
+}
+public class FacebookMe {
+    public string id;
+    public string name;
+    public string first_name;
+    public string email;
+    public FacebookPicture picture;
+}
+public class InviteFriends {
+    public List<InviteFriendData> data;
+}

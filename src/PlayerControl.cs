@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class PlayerControl : Photon.MonoBehaviour
 {
+	public enum DamageType { NORMAL = 0, FORCE = 3 }
+
 	public int team;
 
 	//Player stat
@@ -1460,7 +1462,7 @@ public class PlayerControl : Photon.MonoBehaviour
 		}
 	}
 	
-    public void DoDamage(PhotonView in_targetView, float damage, Vector3 in_attackForce, int _downType)
+    public void DoDamage(PhotonView in_targetView, float damage, Vector3 in_attackForce, int _downType = 0)
 	{
 		if ( photonView.isMine )
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Pelsalin;
 
 [System.Serializable]
 public class PlayerScore

@@ -1,0 +1,4 @@
+public enum InAppItemType
+{
+	ACIVE_WHEN_PLAY, PASSIVE, ACTIVE_WHEN_DEAD
+}

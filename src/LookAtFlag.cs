@@ -1,0 +1,4 @@
+public enum LookAtFlag
+{
+	FIRST, CLOSET, FAR
+}
