@@ -63,26 +63,33 @@ public class UISlider : MonoBehaviour
 	public float sliderValue = 1f;
 }
 
+// Before Start a change is kept silently; Start then sends the starting state, as NGUI does.
 public class UICheckbox : MonoBehaviour
 {
 	public static UICheckbox current;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
-	[SerializeField] bool mChecked;
+	public bool startsChecked;
+	bool mChecked, mStarted;
 
-	public bool isChecked
+	public bool isChecked { get { return mChecked; } set { Set(value); } }
+
+	void Start()
 	{
-		get { return mChecked; }
-		set
-		{
-			if (mChecked == value) return;
-			mChecked = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			{
-				current = this;
-				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
-			}
-		}
+		mChecked = !startsChecked;
+		mStarted = true;
+		Set(startsChecked);
+	}
+
+	void Set(bool state)
+	{
+		if (!mStarted) { mChecked = startsChecked = state; return; }
+		if (mChecked == state) return;
+		mChecked = state;
+		current = this;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+		current = null;
 	}
 
 	void OnClick() { isChecked = !isChecked; }

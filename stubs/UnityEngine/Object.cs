@@ -56,6 +56,13 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return clone;
 		}
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in Engine.SceneComponents())
+				if (c is T && c.gameObject.activeInHierarchy) list.Add(c as T);
+			return list.ToArray();
+		}
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (Component c in Engine.SceneComponents())
