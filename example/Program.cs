@@ -4,6 +4,7 @@
 //                                (name#n picks the n-th of several objects of that name)
 //   wait <seconds>               runs the loop that long, at 50 frames a simulated second
 //   screen                       prints what is on screen
+//   pause <true|false>           the application is paused or resumed
 // The end of input quits. Save data goes under $GAME_SAVE (default ./save); $GAME_REDIRECTS holds
 // "fromPrefix=toPrefix" pairs, separated by ';', that point the URLs the code names at this machine.
 using System;
@@ -26,13 +27,13 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			if (words[0] == "wait" && words.Length > 1) Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			else if (words[0] == "screen") foreach (string text in Host.Screen()) Console.WriteLine("  " + text);
-			else if (words.Length > 1) Send(words[0], words[1], words.Length > 2 ? Parse(words[2]) : null);
-			else Console.WriteLine("?? " + line);
+			else if (words[0] == "pause" && words.Length > 1) Host.Pause(bool.Parse(words[1]));
+			else if (!Send(words)) Console.WriteLine("?? no active object for: " + line.Trim());
 		}
 	}
 
@@ -45,13 +46,26 @@ public static class Program
 		return value;
 	}
 
-	static void Send(string name, string message, object value)
+	// The object's name may hold spaces: the shortest run of words that names an object is taken.
+	static bool Send(string[] words)
+	{
+		for (int k = 1; k < words.Length; k++)
+		{
+			GameObject target = Named(string.Join(" ", words, 0, k));
+			if (target == null) continue;
+			string rest = string.Join(" ", words, k + 1, words.Length - k - 1);
+			if (rest.Length == 0) target.SendMessage(words[k]); else target.SendMessage(words[k], Parse(rest));
+			return true;
+		}
+		return false;
+	}
+
+	static GameObject Named(string name)
 	{
 		int index = 0, hash = name.LastIndexOf('#');
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index)) name = name.Substring(0, hash);
 		List<GameObject> found = new List<GameObject>();
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.name == name) found.Add(t.gameObject);
-		if (index >= found.Count) { Console.WriteLine("?? no active object " + name + (index > 0 ? "#" + index : string.Empty)); return; }
-		if (value == null) found[index].SendMessage(message); else found[index].SendMessage(message, value);
+		return index < found.Count ? found[index] : null;
 	}
 }

@@ -131,7 +131,7 @@ public static partial class Scenes
 		};
 		characterDB.maxStat = Stat(5, 5, 5, 5, 5, 10);
 		characterDB.normalizeLevelupCost = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-		characterDB.totalGoldtoMaxLevel = 10000;
+		characterDB.totalGoldtoMaxLevel = 2000;
 
 		IteamDB itemDB = Kept("IteamDB").AddComponent<IteamDB>();
 		itemDB.list_item = new InAppItem[] {
