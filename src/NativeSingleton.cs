@@ -14,7 +14,7 @@ public class NativeSingleton : MonoSingleton<NativeSingleton> {
 	public GoogleAnalyticsV3 googleAnalytics;
 	
 	public void ShowAlertBox(string title, string message, string button){
-		
+		CreateConfirmWidget(message);
 	}
 	
 	public void CreateConfirmWidget(string header, GameObject reciever=null, string okFunction=""){

@@ -215,7 +215,8 @@ public class StoreManager : MonoSingleton<StoreManager>
         {
             requestObject.SendMessage("OnConsumeSuccess", purchase.SKU);
         }
-        Purchase(_selectedProduct.resultCurrency.diamond, purchase.SKU);
+        if (_selectedProduct != null)
+            Purchase(_selectedProduct.resultCurrency.diamond, purchase.SKU);
     }
 
     #endregion
