@@ -155,6 +155,10 @@ public static partial class Scenes
 		AndroidInAppPurchaseManager.catalog["com.example.gold.1000"] = "$0.99";
 		AndroidInAppPurchaseManager.catalog["com.example.gold.5000"] = "$3.99";
 
+		// The local Facebook graph's friends who can be invited.
+		FB.InvitableFriends.Add(new FB.LocalUser("100002", "Ann Friend"));
+		FB.InvitableFriends.Add(new FB.LocalUser("100003", "Bob Friend"));
+
 		Kept("StoreManager").AddComponent<StoreManager>();
 
 		GameObject native = Kept("NativeSingleton");

@@ -20,6 +20,8 @@ public class DeveloperMessageEventUIControl : MonoBehaviour
 
 	void Awake()
 	{
+		StartCoroutine(GetMessage());
+		StartCoroutine(CheckTimeout());
 	}
 
 	/// <summary>

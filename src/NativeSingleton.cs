@@ -47,6 +47,6 @@ public class NativeSingleton : MonoSingleton<NativeSingleton> {
 	
 	// Use this for initialization
 	void Start () {
-		
+		gameCenterController.Init();
 	}
 }

@@ -171,6 +171,7 @@ public class TitleControl : MonoBehaviour
 
     public void ShowLeaderboard()
     {
+        this.leaderboard.gameObject.SetActive(true);
         this.leaderboard.Init();
         button_fbLogin.SetActive(false);
     }

@@ -33,7 +33,7 @@ public static class FB
 		public void Pay(string product, string action = "purchaseitem", int quantity = 1, int? quantityMin = null, int? quantityMax = null,
 			string requestId = null, string pricepointId = null, string testCurrency = null, FacebookDelegate callback = null)
 		{
-			Answer(callback, JsonConvert.SerializeObject(new { payment_id = 1, amount = "0", currency = "USD", quantity = quantity.ToString(), status = "failed" }));
+			Answer(callback, JsonConvert.SerializeObject(new { payment_id = 1, amount = "0", currency = "USD", quantity = quantity.ToString(), status = "failed" }), true);
 		}
 	}
 
@@ -46,14 +46,25 @@ public static class FB
 	public static readonly List<LocalUser> InvitableFriends = new List<LocalUser>();
 	public static readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
 	public static readonly List<string> AppRequests = new List<string>();
-	// Set by a test: every call is refused.
-	public static bool Refuse;
+	public static readonly List<string> GrantedPermissions = new List<string>();
+	// Set by a test: every call is refused, or the user cancels every dialog.
+	public static bool Refuse, CancelDialogs;
 
-	static FB() { Host.OnReset(() => { IsInitialized = IsLoggedIn = Refuse = false; InvitableFriends.Clear(); Scores.Clear(); AppRequests.Clear(); }); }
-
-	static void Answer(FacebookDelegate callback, string text)
+	static FB() { Reset(); Host.OnReset(Reset); }
+	static void Reset()
 	{
-		if (callback != null) callback(Refuse ? new FBResult("{\"error\":{\"message\":\"refused\"}}", "refused") : new FBResult(text));
+		IsInitialized = IsLoggedIn = Refuse = CancelDialogs = false;
+		InvitableFriends.Clear(); Scores.Clear(); AppRequests.Clear();
+		GrantedPermissions.Clear();
+		GrantedPermissions.AddRange(new[] { "email", "user_friends", "publish_actions" });
+	}
+
+	// A refused graph call answers an error; a refused dialog answers its error code in the text.
+	static void Answer(FacebookDelegate callback, string text, bool dialog = false)
+	{
+		if (callback == null) return;
+		if (Refuse) callback(dialog ? new FBResult("{\"error_code\":\"4201\",\"error_message\":\"refused\"}") : new FBResult("{\"error\":{\"message\":\"refused\"}}", "refused"));
+		else callback(new FBResult(dialog && CancelDialogs ? "{\"cancelled\":true}" : text));
 	}
 
 	static string Picture(string id) { return "http://graph.facebook.com/" + id + "/picture?type=square"; }
@@ -95,7 +106,9 @@ public static class FB
 		}
 		else if (path == "me" && fields.Contains("permissions"))
 		{
-			answer = new { id = Me.id, permissions = new { data = new[] { new { permission = "email", status = "granted" }, new { permission = "user_friends", status = "granted" }, new { permission = "publish_actions", status = "granted" } } } };
+			List<object> rows = new List<object>();
+			foreach (string p in GrantedPermissions) rows.Add(new { permission = p, status = "granted" });
+			answer = new { id = Me.id, permissions = new { data = rows } };
 		}
 		else if (path == "me")
 		{
@@ -119,14 +132,14 @@ public static class FB
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null,
 		int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 	{
-		if (!Refuse) AppRequests.AddRange(to ?? new string[0]);
-		Answer(callback, JsonConvert.SerializeObject(new { request = "1", to = to ?? new string[0] }));
+		if (!Refuse && !CancelDialogs) AppRequests.AddRange(to ?? new string[0]);
+		Answer(callback, JsonConvert.SerializeObject(new { request = "1", to = to ?? new string[0] }), true);
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "",
 		string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "",
 		Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
 	{
-		Answer(callback, JsonConvert.SerializeObject(new { id = Me.id + "_1" }));
+		Answer(callback, JsonConvert.SerializeObject(new { id = Me.id + "_1" }), true);
 	}
 }
