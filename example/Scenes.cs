@@ -51,8 +51,9 @@ public static partial class Scenes
 		return box;
 	}
 
-	// A trigger message on `on` that slides `target` out and then disables it.
-	static void CloseOn(GameObject on, string message, GameObject target)
+	// A trigger message on `on` that slides `target` out and then disables it (enabling it first
+	// when asked, so that it flashes).
+	static void CloseOn(GameObject on, string message, GameObject target, bool enableFirst = false)
 	{
 		TweenPosition tween = target.GetComponent<TweenPosition>() ?? target.AddComponent<TweenPosition>();
 		tween.from = target.transform.localPosition;
@@ -64,6 +65,7 @@ public static partial class Scenes
 		trigger.tweenTarget = target;
 		trigger.resetOnPlay = true;
 		trigger.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterForward;
+		if (enableFirst) trigger.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
 	}
 
 	// A trigger message on `on` that enables `target` and slides it in.
@@ -78,7 +80,7 @@ public static partial class Scenes
 
 	static CharacterStat Stat(float hp, float mp, float damage, float skill, float speed, float level = 1)
 	{
-		return new CharacterStat { hpLevel = hp, mpLevel = mp, damageLevel = damage, skillLevel = skill, speedLevel = speed, characterLevel = level };
+		return new CharacterStat { hpLevel = hp, mpLevel = mp, damageLevel = damage, skillLevel = skill, speedLevel = speed, characterLevel = level, hpOrbLevel = 1, mpOrbLevel = 1 };
 	}
 
 	static GameObject Kept(string name)
@@ -175,6 +177,4 @@ public static partial class Scenes
 	}
 
 	static void SelectCharacter() { }
-	static void Gameplay() { }
-	static void GameplayPrefabs() { }
 }

@@ -40,6 +40,32 @@ public abstract class TestScene : IDisposable
 		Host.Run(0.5f);
 	}
 
+	// The gameplay level with the character named, as the title's Go would load it.
+	protected PlayerControl StartGame(string character = "EVBELIO")
+	{
+		StartTitle();
+		System.Collections.Hashtable properties = new System.Collections.Hashtable();
+		properties["Character"] = character;
+		PhotonNetwork.player.SetCustomProperties(properties);
+		Application.LoadLevel("4_Gameplay");
+		Host.Frame();
+		return GameManager.localPlayer.GetComponent<PlayerControl>();
+	}
+
+	// Kills as an enemy's hit would.
+	protected static void Kill(PlayerControl target, PlayerControl by)
+	{
+		by.DoDamage(target.photonView, 1000f, Vector3.zero, 0);
+	}
+
+	protected static PlayerControl[] Enemies()
+	{
+		System.Collections.Generic.List<PlayerControl> list = new System.Collections.Generic.List<PlayerControl>();
+		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player"))
+			if (go.transform != GameManager.localPlayer) list.Add(go.GetComponent<PlayerControl>());
+		return list.ToArray();
+	}
+
 	protected static GameObject Find(string name) { return GameObject.Find(name); }
 
 	protected static void Send(string name, string message, object value = null)
