@@ -118,7 +118,8 @@ public static partial class Scenes
 		icon.quantity = Label("Quantity", control.pref_icon);
 		icon.iconSprite = Sprite("ItemSprite", control.pref_icon);
 		control.itemType = type;
-		if (receiver != null) control.pref_icon.AddComponent<ItemButtonMessage>().reciever = receiver;
+		icon.eventReciever = receiver;
+		icon.clickFunctionName = "OnUseItem";
 		return control;
 	}
 

@@ -137,7 +137,7 @@ public static partial class Scenes
 
 		IteamDB itemDB = Kept("IteamDB").AddComponent<IteamDB>();
 		itemDB.list_item = new InAppItem[] {
-			new InAppItem { name = "ARMOR", iconName = "armor", description = "Takes three light hits for you.", type = InAppItemType.ACIVE_WHEN_PLAY, price = 100, stockLimit = 3, moneyType = MoneyType.GOLD, itemPrefab = Resources.Load("ItemArmor") as GameObject },
+			new InAppItem { name = "ARMOR", iconName = "armor", description = "Takes three light hits for you.", type = InAppItemType.ACIVE_WHEN_PLAY, price = 100, stockLimit = 3, inGameUseLimit = 2, moneyType = MoneyType.GOLD, itemPrefab = Resources.Load("ItemArmor") as GameObject },
 			new InAppItem { name = "MAGNET", iconName = "magnet", description = "Pulls the coins to you.", type = InAppItemType.PASSIVE, price = 2, stockLimit = 1, isPermanent = true, moneyType = MoneyType.DIAMON, itemPrefab = Resources.Load("ItemMagnet") as GameObject },
 			new InAppItem { name = "FINAL LIGHT", iconName = "finallight", description = "Stand up again once.", type = InAppItemType.ACTIVE_WHEN_DEAD, price = 5, stockLimit = 2, moneyType = MoneyType.DIAMON, itemPrefab = Resources.Load("ItemFinalLight") as GameObject },
 		};

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
@@ -63,5 +64,328 @@ public class GameplaySessionTests : TestScene
 		Send("GameLogic", "OnToTitle");
 		Host.Frame();
 		Assert.Equal("2_Title", Application.loadedLevelName);
+	}
+}
+
+public class DropTests : TestScene
+{
+	static List<Transform> Drops(string prefix)
+	{
+		List<Transform> list = new List<Transform>();
+		foreach (Transform t in Find("FX").transform) if (t.gameObject.activeSelf && t.name.StartsWith(prefix)) list.Add(t);
+		return list;
+	}
+
+	// The drop and the player meet well away from the other drops.
+	static void PickUp(PlayerControl player, Transform drop)
+	{
+		drop.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		drop.position = new Vector3(0, 80.5f, 0);
+		player.myTransform.position = new Vector3(0, 80, 0);
+		Host.Run(0.06f);
+		player.myTransform.position = new Vector3(0, 50, 0);
+	}
+
+	[Fact]
+	public void HitsAndKillsDropPickUpsThatAddGoldHpMpAndScoreAndTheMagnetPullsThemIn()
+	{
+		PlayerControl player = StartGame();
+		Host.Run(3.6f);
+		PlayerControl enemy = Enemies()[0];
+		Enemies()[1].myTransform.position = new Vector3(0, 100, 0);
+		player.myTransform.position = new Vector3(0, 50, 0);
+		InGameGoldAndScoreManager round = GameplayLogic.gamePlayObject.GetComponent<InGameGoldAndScoreManager>();
+
+		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		Assert.Single(Drops("Coin"));
+		Assert.Single(Drops("Health"));
+		Assert.Empty(Drops("Mana"));
+
+		Host.Run(0.4f);
+		enemy.DoDamage(player.photonView, 2f, Vector3.zero, 0);
+		float hp = player.Hp;
+		PickUp(player, Drops("Coin")[0]);
+		Assert.Equal(1001, round.totalGold);
+		Assert.Equal("33", Find("KoScore").GetComponent<UILabel>().text);
+		PickUp(player, Drops("Health")[0]);
+		Assert.Equal(hp + 1f, player.Hp);
+		Assert.Empty(Drops("Coin"));
+
+		player.myTransform.position = new Vector3(0, 50, 0);
+		Kill(enemy, player);
+		Assert.Equal("KO + 100\nCOMBO BONUS + 1%", Find("Wording").GetComponent<UILabel>().text);
+		enemy.animator.Play("Base Layer.Die");
+		Host.Run(2.5f);
+		Assert.Equal(2, Drops("Mana").Count);
+		Assert.True(Drops("Coin").Count >= 2);
+
+		player.DoSetMp(player, 0f);
+		PickUp(player, Drops("Mana")[0]);
+		Assert.Equal(2f, player.Mp);
+		Host.Run(1f);
+		Assert.Equal(round.totalGold.ToString("#,##0"), Find("RoundGold").GetComponent<UILabel>().text);
+
+		player.myTransform.position = new Vector3(0, 50, 0);
+		int gold = round.totalGold;
+		player.GetComponent<AutoMagnet>().radius = 3f;
+		Transform coin = PoolManager.Pools["FX"].Spawn(((GameObject)Resources.Load("Coin")).transform, player.myTransform.position + new Vector3(2.5f, 0.5f, 0), Quaternion.identity);
+		Host.Run(1.5f);
+		Assert.False(coin.gameObject.activeSelf);
+		Assert.Equal(gold + 1, round.totalGold);
+	}
+}
+
+public class ItemInGameTests : TestScene
+{
+	static InAppItem ItemOf(string prefab)
+	{
+		return new InAppItem { name = prefab, itemPrefab = (GameObject)Resources.Load(prefab), inGameUseLimit = 1 };
+	}
+
+	[Fact]
+	public void OwnedItemsActOnTheirPagesAndTheirEffectsEndOnTimeOrDeath()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("MAGNET");
+		DataManager.instance.inventory.AddItem("ARMOR", 1);
+		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		PlayerControl player = StartGame();
+		Assert.Equal(3f, player.GetComponent<AutoMagnet>().radius);
+		Assert.True(OnScreen("Quantity: 1"));
+
+		Send("icon_ARMOR", "OnClick");
+		Assert.Equal(0, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
+		Assert.Equal(3, player.armor.armorValue);
+		Assert.False(Find("icon_ARMOR") != null);
+		Host.Run(3.6f);
+		PlayerControl enemy = Enemies()[0];
+		enemy.DoDamage(player.photonView, 1f, Vector3.zero, 0);
+		Assert.Equal(2, player.armor.armorValue);
+
+		InAppItem doubleDamage = ItemOf("ItemDoubleDamage");
+		doubleDamage.Use(player.gameObject);
+		float hp = enemy.Hp;
+		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		Assert.Equal(hp - 0.2f, enemy.Hp, 4);
+		Host.Run(10.1f);
+		hp = enemy.Hp;
+		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		Assert.Equal(hp - 0.1f, enemy.Hp, 4);
+
+		ItemOf("ItemDoubleCoin").Use(player.gameObject);
+		Assert.Equal(2, GameplayLogic.gamePlayObject.GetComponent<InGameGoldAndScoreManager>().goldMultiply);
+
+		Kill(player, enemy);
+		Host.Frame();
+		Assert.Equal(0, player.armor.armorValue);
+		Assert.True(Find("DeadItems") != null);
+	}
+
+	[Fact]
+	public void DeathOffersTheReviveItemsWithACountdownThatTimesOutIntoGameOverOrRevives()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("FINAL LIGHT", 2);
+		PlayerControl player = StartGame();
+		Assert.False(Find("DeadItems") != null);
+		Host.Run(3.6f);
+		PlayerControl enemy = Enemies()[0];
+
+		Kill(player, enemy);
+		Assert.True(Find("DeadItems") != null);
+		Assert.True(OnScreen("ContinueNum: 9"));
+		Assert.False(GameplayLogic.isGamePlaying);
+		Host.Run(3.1f);
+		Assert.True(OnScreen("ContinueNum: 6"));
+		Send("icon_FINAL LIGHT", "OnClick");
+		Assert.True(GameplayLogic.isGamePlaying);
+		Assert.False(Find("DeadItems") != null);
+		Assert.False(player.isDie);
+		Assert.Equal(player.MaxHp, player.Hp);
+		Assert.Equal(1, DataManager.instance.inventory.GetItemQuantity("FINAL LIGHT"));
+
+		Kill(player, enemy);
+		Assert.False(Find("DeadItems") != null);
+		Assert.True(Find("ResultUI") != null);
+	}
+
+	[Fact]
+	public void UnusedReviveItemsTimeOutIntoGameOver()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		PlayerControl player = StartGame();
+		Host.Run(3.6f);
+		Kill(player, Enemies()[0]);
+		Host.Run(9.9f);
+		Assert.False(Find("ResultUI") != null);
+		Host.Run(0.2f);
+		Assert.True(Find("ResultUI") != null);
+		Assert.False(Find("DeadItems") != null);
+	}
+}
+
+public class HudTests : TestScene
+{
+	static float Fill(string name) { return Find(name).GetComponent<UISprite>().fillAmount; }
+
+	[Fact]
+	public void BarsFillOnRespawnAndFollowHitsAndTheSkillAndItemButtonsShowTheirCooldowns()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("ARMOR", 2);
+		PlayerControl player = StartGame();
+		Host.Run(1f);
+		Assert.Equal(1f, Fill("Hp0"));
+		Assert.Equal(1f, Fill("Mp0"));
+		Host.Run(3f);
+		Assert.True(OnScreen("Face1: [balton]"));
+		PlayerControl enemy = Enemies()[0];
+		enemy.DoDamage(player.photonView, 2f, Vector3.zero, 0);
+		Host.Run(0.6f);
+		Assert.Equal((player.Hp / player.MaxHp) * 0.5f + 0.5f, Fill("Hp0"), 3);
+
+		Assert.Equal(Color.white, Find("SkillFill").GetComponent<UISprite>().color);
+		player.DoSpecial(0);
+		Host.Frame();
+		player.animator.Play("Base Layer.Special1", "Special1");
+		Host.Run(0.04f);
+		Assert.Equal(Color.gray, Find("SkillFill").GetComponent<UISprite>().color);
+		Assert.True(Fill("SkillFill") < 0.1f);
+		Host.Run(5.5f);
+		Assert.Equal(1f, Fill("SkillFill"));
+		Assert.Equal(Color.white, Find("SkillFill").GetComponent<UISprite>().color);
+
+		Send("icon_ARMOR", "OnClick");
+		Assert.False(Find("icon_ARMOR").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(1f, Fill("CooldownMask"));
+		Host.Run(20f);
+		Assert.False(Find("icon_ARMOR").GetComponent<UIButton>().isEnabled);
+		Host.Run(20.1f);
+		Assert.True(Find("icon_ARMOR").GetComponent<UIButton>().isEnabled);
+	}
+}
+
+public class GameplayRulesTests : TestScene
+{
+	[Fact]
+	public void LastOfWaveIsTheOnlyOneLeftStanding()
+	{
+		PlayerControl player = StartGame();
+		Host.Run(3.6f);
+		PlayerWaveSpawn waves = GameplayLogic.gamePlayObject.GetComponent<PlayerWaveSpawn>();
+		PlayerControl[] wave = Enemies();
+		Assert.False(waves.IsLastOfWave(wave[0]));
+		Kill(wave[1], player);
+		Assert.True(waves.IsLastOfWave(wave[0]));
+		Assert.False(waves.IsLastOfWave(wave[1]));
+		Assert.False(waves.IsLastOfWave(player));
+	}
+
+	[Fact]
+	public void FreeForAllWavesHaveNoTeamAndTheEnemyLevelIsCapped()
+	{
+		PlayerControl player = StartGame();
+		PlayerWaveSpawn waves = GameplayLogic.gamePlayObject.GetComponent<PlayerWaveSpawn>();
+		waves.list_wave[1].isFreeForAll = true;
+		waves.maxEnemyLevel = 0;
+		Host.Run(3.6f);
+		foreach (PlayerControl enemy in Enemies()) Kill(enemy, player);
+		Host.Run(5f);
+		PlayerControl[] alive = System.Array.FindAll(Enemies(), e => !e.isDie);
+		Assert.Equal(-1, alive[0].team);
+		Assert.False(alive[0].IsSameTeam(alive[1]));
+		foreach (PlayerControl enemy in alive) Kill(enemy, player);
+		Host.Run(5f);
+		alive = System.Array.FindAll(Enemies(), e => !e.isDie);
+		Assert.Equal(0, alive[0].team);
+		Assert.Equal(0f, alive[0].charStat.hpLevel);
+	}
+
+	[Fact]
+	public void ItemsAreUsedUpToTheirLimitUnlessPermanentAndStandbyResetsTheCount()
+	{
+		PlayerControl player = StartGame();
+		InAppItem armor = new InAppItem { name = "ARMOR", itemPrefab = (GameObject)Resources.Load("ItemArmor"), inGameUseLimit = 1 };
+		armor.Use(player.gameObject);
+		Assert.False(armor.CanUseInGame());
+		player.DoSetArmor(new PlayerArmor());
+		armor.Use(player.gameObject);
+		Assert.Equal(0, player.armor.armorValue);
+		armor.Standby();
+		Assert.True(armor.CanUseInGame());
+		Assert.False(armor.itemGameObject.activeSelf);
+
+		InAppItem magnet = new InAppItem { name = "MAGNET", itemPrefab = (GameObject)Resources.Load("ItemMagnet"), inGameUseLimit = 1, isPermanent = true };
+		magnet.Use(player.gameObject);
+		magnet.Use(player.gameObject);
+		Assert.True(magnet.CanUseInGame());
+
+		InAppItem plain = new InAppItem { name = "PLAIN", itemPrefab = new GameObject("plain"), inGameUseLimit = 1 };
+		plain.Use(player.gameObject);
+		Assert.False(plain.CanUseInGame());
+	}
+
+	[Fact]
+	public void DeadPageOffersOnlyUsableItemsInStock()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		PlayerControl player = StartGame();
+		IteamDB.instance.GetItem("FINAL LIGHT").Use(player.gameObject);
+		Host.Run(3.6f);
+		Kill(player, Enemies()[0]);
+		Assert.False(Find("DeadItems") != null);
+		Assert.True(Find("ResultUI") != null);
+	}
+
+	[Fact]
+	public void ItemButtonSendsItsItemAndHidesWhenItCanNoLongerBeUsed()
+	{
+		GameObject receiver = new GameObject("page");
+		Receiver got = receiver.AddComponent<Receiver>();
+		ItemButtonMessage button = new GameObject("button").AddComponent<ItemButtonMessage>();
+		button.reciever = receiver;
+		button.SendMessage("OnClick");
+		Assert.Empty(got.got);
+
+		InAppItem item = new InAppItem { name = "ARMOR", inGameUseLimit = 0 };
+		button.syncObject = item;
+		button.SendMessage("OnClick");
+		Assert.Equal(new[] { "use ARMOR" }, got.got);
+		Assert.False(button.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ItemManagerPutsEachOwnedItemOnItsTypesPageAndShowsTheDeadPageOnDeath()
+	{
+		StartTitle();
+		DataManager.instance.inventory.AddItem("ARMOR", 2);
+		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		ItemInGameManager manager = null;
+		Build(() =>
+		{
+			manager = new GameObject("items").AddComponent<ItemInGameManager>();
+			foreach (string page in new[] { "passive", "active", "dead" })
+			{
+				GameObject pageObject = new GameObject(page + "Page");
+				GameObject panel = new GameObject(page + "Panel");
+				panel.transform.parent = pageObject.transform;
+				GameObject icon = new GameObject(page + "Icon");
+				icon.transform.parent = panel.transform;
+				SolmezaItemIcon itemIcon = icon.AddComponent<SolmezaItemIcon>();
+				itemIcon.quantity = icon.AddComponent<UILabel>();
+				itemIcon.iconSprite = icon.AddComponent<UISprite>();
+				typeof(ItemInGameManager).GetField("page_" + page).SetValue(manager, pageObject);
+				typeof(ItemInGameManager).GetField("panel_" + page + "Item").SetValue(manager, panel);
+				typeof(ItemInGameManager).GetField("pref_" + page + "ItemIcon").SetValue(manager, icon);
+			}
+		});
+		Host.Frame();
+		Assert.Equal("2", Find("icon_ARMOR").GetComponent<UILabel>().text);
+		Assert.Equal(manager.panel_activeItem.transform, Find("icon_ARMOR").transform.parent);
+		Assert.False(Find("deadPage") != null);
+		manager.SendMessage("OnMyPlayerDie");
+		Assert.Equal(manager.panel_deadItem.transform, Find("icon_FINAL LIGHT").transform.parent);
 	}
 }

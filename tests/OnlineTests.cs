@@ -10,6 +10,7 @@ public class Receiver : MonoBehaviour
 	public readonly List<string> got = new List<string>();
 	void OnDone() { got.Add("done"); }
 	void OnFail() { got.Add("fail"); }
+	void OnUseItem(object item) { got.Add("use " + ((InAppItem)item).name); }
 }
 
 public class DeveloperMessageTests : TestScene
