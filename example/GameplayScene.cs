@@ -36,6 +36,8 @@ public static partial class Scenes
 		Transform fist = Obj("Fist", go).transform;
 		fist.localPosition = new Vector3(0, 0.5f, 0.8f);
 		Transform feet = Obj("Feet", go).transform;
+		Obj("Hand", go).AddComponent<RefferenceTransform>().index = 0;
+		Obj("Back", go).AddComponent<RefferenceTransform>().index = 1;
 
 		PlayerControl pc = go.AddComponent<PlayerControl>();
 		pc.nameID = name;
@@ -49,6 +51,7 @@ public static partial class Scenes
 		pc.deadFx = Fx("DeadFx", go.transform);
 		pc.fx_groundImpact = Fx("HitFx", feet);
 		pc.list_specialFx = skill == null ? new SpecialFx[0] : new SpecialFx[] { Fx(skill, go.transform) };
+		foreach (SpecialFx special in pc.list_specialFx) special.localOffset = new Vector3(0, 0.5f, 0);
 		return pc;
 	}
 

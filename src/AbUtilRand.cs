@@ -23,8 +23,8 @@ public static class AbUtilRand {
 	/// <param name="a">Lower bound.</param>
 	/// <param name="b">Upper bound.</param>
 	public static float RandRange(float a, float b) {
-		float rand = b + 1;
-		double r_double = r.NextDouble() * rand;
+		float rand = b - a;
+		double r_double = a + r.NextDouble() * rand;
 		return (float)r_double;
 	}
 

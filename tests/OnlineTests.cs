@@ -11,6 +11,8 @@ public class Receiver : MonoBehaviour
 	void OnDone() { got.Add("done"); }
 	void OnFail() { got.Add("fail"); }
 	void OnUseItem(object item) { got.Add("use " + ((InAppItem)item).name); }
+	void OnKill(PlayerControl killer) { got.Add("kill by " + killer.nameID); }
+	void OnDie(PlayerControl dead) { got.Add("die " + dead.nameID); }
 }
 
 public class DeveloperMessageTests : TestScene

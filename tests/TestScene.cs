@@ -58,6 +58,31 @@ public abstract class TestScene : IDisposable
 		by.DoDamage(target.photonView, 1000f, Vector3.zero, 0);
 	}
 
+	// The local player at the origin facing +z, and the first enemy of the first wave at `at`, sturdier
+	// than it was born; the other enemy is put out of the way.
+	protected PlayerControl Duel(Vector3 at, out PlayerControl enemy, string skill = null)
+	{
+		PlayerControl player = StartGame();
+		if (skill != null) player.list_specialFx[0].fxObject = (GameObject)Resources.Load(skill);
+		Host.Run(3.6f);
+		PlayerControl[] wave = Enemies();
+		enemy = wave[0];
+		wave[1].myTransform.position = new Vector3(0, 100, 0);
+		enemy.SetStat(new CharacterStat { hpLevel = 5, damageLevel = 1 });
+		player.myTransform.position = Vector3.zero;
+		player.myTransform.rotation = Quaternion.identity;
+		enemy.myTransform.position = at;
+		return player;
+	}
+
+	// The animator's part of a special: the Special1 state with its damage cue.
+	protected static void Special(PlayerControl player, float cue)
+	{
+		player.animator.Play("Base Layer.Special1", "Special1");
+		player.animator.SetFloat("SpecialDoDamage", cue);
+		Host.Run(0.06f);
+	}
+
 	protected static PlayerControl[] Enemies()
 	{
 		System.Collections.Generic.List<PlayerControl> list = new System.Collections.Generic.List<PlayerControl>();
