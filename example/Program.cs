@@ -5,6 +5,9 @@
 //   wait <seconds>               runs the loop that long, at 50 frames a simulated second
 //   screen                       prints what is on screen
 //   pause <true|false>           the application is paused or resumed
+//   press <button>               a button (Fire1, Fire2, Fire3) is pressed for the next frame
+//   swipe <left|right|up|down>   a swipe on the touch screen
+//   load <level>                 loads a level, as the engine would
 // The end of input quits. Save data goes under $GAME_SAVE (default ./save); $GAME_REDIRECTS holds
 // "fromPrefix=toPrefix" pairs, separated by ';', that point the URLs the code names at this machine.
 using System;
@@ -33,6 +36,9 @@ public static class Program
 			if (words[0] == "wait" && words.Length > 1) Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			else if (words[0] == "screen") foreach (string text in Host.Screen()) Console.WriteLine("  " + text);
 			else if (words[0] == "pause" && words.Length > 1) Host.Pause(bool.Parse(words[1]));
+			else if (words[0] == "press" && words.Length > 1) Host.PressButton(words[1]);
+			else if (words[0] == "swipe" && words.Length > 1) Host.Swipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true));
+			else if (words[0] == "load" && words.Length > 1) Application.LoadLevel(words[1]);
 			else if (!Send(words)) Console.WriteLine("?? no active object for: " + line.Trim());
 		}
 	}

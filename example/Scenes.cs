@@ -176,5 +176,27 @@ public static partial class Scenes
 		Kept("BeginControl").AddComponent<BeginControl>();
 	}
 
-	static void SelectCharacter() { }
+	// 3_SelectCharacter: the characters side by side, a tween camera named after each.
+	static void SelectCharacter()
+	{
+		GameObject cameraObject = Obj("Main Camera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		GameObject select = Obj("SelectCharacter");
+		SelectCharControl control = select.AddComponent<SelectCharControl>();
+		select.AddComponent<PlayerSelecterManager>();
+		control.tweenCam = cameraObject.AddComponent<TweenCamera>();
+		control.list_player = new PlayerControl[characters.Length];
+		for (int i = 0; i < characters.Length; i++)
+		{
+			GameObject fighter = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(characters[i]));
+			fighter.name = characters[i];
+			fighter.transform.position = new Vector3(i * 3, 0, 0);
+			control.list_player[i] = fighter.GetComponent<PlayerControl>();
+			GameObject view = Obj(characters[i] + "_Cam");
+			view.tag = "TweenCamera";
+			view.AddComponent<Camera>();
+			view.transform.position = new Vector3(i * 3, 1.5f, -4);
+		}
+	}
 }

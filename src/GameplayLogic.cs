@@ -18,7 +18,10 @@ public class GameplayLogic : MonoBehaviour
 		string character = (string)PhotonNetwork.player.customProperties["Character"];
 		GameObject player = PhotonNetwork.Instantiate(character, Vector3.zero, Quaternion.identity, 0);
 		PlayerControl pc = player.GetComponent<PlayerControl>();
-		pc.SetStat(MonoSingleton<DataManager>.instance.charInventory.GetCharacterStat(character));
+		if(MonoSingleton<DataManager>.instance.charInventory.HaveCharacter(character))
+		{
+			pc.SetStat(MonoSingleton<DataManager>.instance.charInventory.GetCharacterStat(character));
+		}
 		GameManager.localPlayer = player.transform;
 		pc.DoReSpawn();
 
