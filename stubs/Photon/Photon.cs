@@ -6,7 +6,7 @@ using System.Collections;
 using System.Reflection;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
+public enum PhotonTargets { All }
 
 public class Room
 {
