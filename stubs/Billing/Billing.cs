@@ -31,6 +31,18 @@ namespace UnionAssets.FLE
 		{
 			if (listeners.ContainsKey(eventName)) listeners[eventName].Remove(handler);
 		}
+		// The plug-in's one manager object, made on first use and kept across levels.
+		protected static T Instance<T>(ref T instance) where T : EventDispatcher
+		{
+			if (instance == null)
+			{
+				GameObject go = new GameObject(typeof(T).Name);
+				DontDestroyOnLoad(go);
+				instance = go.AddComponent<T>();
+			}
+			return instance;
+		}
+
 		// Answered on the next frame.
 		protected void DispatchLater(string eventName, object data) { pending.Enqueue(new CEvent(eventName, data)); }
 
@@ -101,19 +113,7 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 	public readonly AndroidInventory inventory = new AndroidInventory();
 	public bool IsInventoryLoaded { get; private set; }
 
-	public static AndroidInAppPurchaseManager instance
-	{
-		get
-		{
-			if (_instance == null)
-			{
-				GameObject go = new GameObject("AndroidInAppPurchaseManager");
-				DontDestroyOnLoad(go);
-				_instance = go.AddComponent<AndroidInAppPurchaseManager>();
-			}
-			return _instance;
-		}
-	}
+	public static AndroidInAppPurchaseManager instance { get { return Instance(ref _instance); } }
 
 	// Only a test may call this: the next purchase of this product is paid.
 	public static void SetPaidForTest(string SKU) { paidForTest.Add(SKU); }
@@ -154,19 +154,7 @@ public class IOSInAppPurchaseManager : EventDispatcher
 {
 	public const string TRANSACTION_COMPLETE = "transaction_complete";
 	static IOSInAppPurchaseManager _instance;
-	public static IOSInAppPurchaseManager instance
-	{
-		get
-		{
-			if (_instance == null)
-			{
-				GameObject go = new GameObject("IOSInAppPurchaseManager");
-				DontDestroyOnLoad(go);
-				_instance = go.AddComponent<IOSInAppPurchaseManager>();
-			}
-			return _instance;
-		}
-	}
+	public static IOSInAppPurchaseManager instance { get { return Instance(ref _instance); } }
 	// Unpaid, like every purchase here; the answer goes to whoever listens for it.
 	public void buyProduct(string productId) { DispatchLater(TRANSACTION_COMPLETE, new BillingResult(false, "Payment declined: no payment was made.")); }
 }
