@@ -100,7 +100,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -196,7 +196,6 @@ namespace UnityEngine
 				hit.collider = c;
 				hit.distance = t;
 				hit.point = c.ClosestPoint(at);
-				hit.normal = (at - hit.point).normalized;
 				hits.Add(hit);
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -285,7 +284,7 @@ namespace UnityEngine
 		internal byte[] data;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		// PNG and JPEG sizes are read from the file; anything else gives Unity's 8x8 "?" texture.
+		// A PNG's size is read from the file; anything else gives Unity's 8x8 "?" texture.
 		public bool LoadImage(byte[] bytes)
 		{
 			data = bytes;
@@ -294,18 +293,6 @@ namespace UnityEngine
 				width = (bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19];
 				height = (bytes[20] << 24) | (bytes[21] << 16) | (bytes[22] << 8) | bytes[23];
 				return true;
-			}
-			for (int i = 2; bytes.Length > 3 && bytes[0] == 0xFF && bytes[1] == 0xD8 && i + 8 < bytes.Length; )
-			{
-				if (bytes[i] != 0xFF) break;
-				byte marker = bytes[i + 1];
-				if (marker >= 0xC0 && marker <= 0xC3)
-				{
-					height = (bytes[i + 5] << 8) | bytes[i + 6];
-					width = (bytes[i + 7] << 8) | bytes[i + 8];
-					return true;
-				}
-				i += 2 + ((bytes[i + 2] << 8) | bytes[i + 3]);
 			}
 			width = height = 8;
 			return false;
@@ -370,7 +357,6 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f, time;
 		public bool playOnAwake = true, isPlaying;
 		public void Play() { isPlaying = clip != null; time = 0; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class ParticleEmitter : Component
