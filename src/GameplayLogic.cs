@@ -13,6 +13,12 @@ public class GameplayLogic : MonoBehaviour
 
 	void Awake()
 	{
+		if (!PhotonNetwork.connected || PhotonNetwork.room == null)
+		{
+			Debug.LogWarning("WORNING:: reload start scene");
+			Application.LoadLevel("1_BeginScene");
+			return;
+		}
 		gamePlayObject = gameObject;
 
 		string character = (string)PhotonNetwork.player.customProperties["Character"];
@@ -49,18 +55,23 @@ public class GameplayLogic : MonoBehaviour
 		InGameGoldAndScoreManager goldAndScore = GetComponent<InGameGoldAndScoreManager>();
 		DataManager data = MonoSingleton<DataManager>.instance;
 		data.goldAndDiamon.gold = goldAndScore.totalGold;
-		if(goldAndScore.totalScore > data.highScore)
+		bool isNewHighScore = goldAndScore.totalScore > data.highScore;
+		if(isNewHighScore)
 		{
 			data.highScore = goldAndScore.totalScore;
 		}
 		data.Save();
 
 		MonoSingleton<NativeSingleton>.instance.gameCenterController.ReportScoreAndWave(goldAndScore.totalScore, GetComponent<PlayerWaveSpawn>().totalWave);
-		if(data.isConnectedFB)
+		if(isNewHighScore && data.isConnectedFB)
 		{
 			MonoSingleton<AbFacebookManager>.instance.PostScore(gameObject, goldAndScore.totalScore, "OnPostScoreCompleted", "OnPostScoreFailed");
 		}
 		SendMessage("OnResult");
+	}
+
+	void OnPlayerReadyToSpawn(PlayerControl pc)
+	{
 	}
 
 	void OnPostScoreCompleted()

@@ -327,16 +327,17 @@ public class GameplayRulesTests : TestScene
 	}
 
 	[Fact]
-	public void DeadPageOffersOnlyUsableItemsInStock()
+	public void OnlyANewHighScoreIsPostedToFacebook()
 	{
-		StartTitle();
-		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
 		PlayerControl player = StartGame();
-		IteamDB.instance.GetItem("FINAL LIGHT").Use(player.gameObject);
+		DataManager.instance.isConnectedFB = true;
+		DataManager.instance.highScore = 100000;
 		Host.Run(3.6f);
 		Kill(player, Enemies()[0]);
-		Assert.False(Find("DeadItems") != null);
+		Host.Run(0.2f);
 		Assert.True(Find("ResultUI") != null);
+		Assert.False(FB.Scores.ContainsKey(FB.Me.id));
+		Assert.Equal(100000, DataManager.instance.highScore);
 	}
 
 	[Fact]

@@ -113,6 +113,25 @@ public class ScenePieceTests : TestScene
 	}
 
 	[Fact]
+	public void ARandomClipIsAlwaysPickedAndItsPlayedPercentageRunsWithTheClip()
+	{
+		AudioSource[] sources = new AudioSource[60];
+		Build(() =>
+		{
+			for (int i = 0; i < sources.Length; i++)
+			{
+				GameObject go = new GameObject("voice");
+				sources[i] = go.AddComponent<AudioSource>();
+				go.AddComponent<AudioClipRandom>().list_clip = new[] { new AudioClip { length = 2f }, new AudioClip { length = 2f } };
+			}
+		});
+		Assert.Empty(Host.Exceptions);
+		Assert.All(sources, s => Assert.True(s.isPlaying));
+		Host.Run(0.5f);
+		Assert.Equal(25f, AudioUtil.GetAudioPlayedPercentage(sources[0]), 1);
+	}
+
+	[Fact]
 	public void BaseConversionsRoundTrip()
 	{
 		Assert.Equal("ff", BaseConverter.Convert(255, 16));

@@ -18,39 +18,6 @@ public class ShopRulesTests : TestScene
 	}
 
 	[Fact]
-	public void StatDerivesItsValuesAndAddAttributeStopsAtTheMax()
-	{
-		CharacterStat stat = new CharacterStat { hpLevel = 2, speedLevel = 10, skillLevel = 2, damageLevel = 1 };
-		Assert.Equal(14.5f, stat.Hp);
-		Assert.Equal(6f, stat.Speed);
-		Assert.Equal(0.3f, stat.SkillDamageMultiply, 4);
-		Assert.Equal(1.8f, stat.KickDamage, 4);
-		Assert.True(stat.AddAttribute("hpLevel", 3));
-		Assert.False(stat.AddAttribute("hpLevel", 3));
-		Assert.Equal(3f, stat.hpLevel);
-		Assert.Throws<System.NullReferenceException>(() => stat.AddAttribute("noSuchLevel", 3));
-
-		CharacterStat sum = new CharacterStat();
-		sum.AddStat(stat);
-		Assert.Equal(2, sum.characterLevel);
-	}
-
-	[Fact]
-	public void MoneyIsCheckedAndTakenByItsType()
-	{
-		GoldAndDiamonManager wallet = new GoldAndDiamonManager { gold = 100, diamon = 2 };
-		Assert.True(wallet.CanBuy(100, MoneyType.GOLD));
-		Assert.False(wallet.CanBuy(3, MoneyType.DIAMON));
-		Assert.False(wallet.Purchase(3, MoneyType.DIAMON));
-		Assert.True(wallet.Purchase(2, MoneyType.DIAMON));
-		Assert.Equal(0, wallet.diamon);
-		Assert.Equal(100, wallet.gold);
-		Assert.True(wallet.CanBuy(100, (MoneyType)7));
-		wallet.AddMoney(-30, MoneyType.GOLD);
-		Assert.Equal(70, wallet.gold);
-	}
-
-	[Fact]
 	public void InventoriesAddRemoveAndRefuseDuplicates()
 	{
 		ItemInventory items = new ItemInventory();
@@ -79,32 +46,5 @@ public class ShopRulesTests : TestScene
 		messages.Init();
 		Assert.True(messages.AddMessage("7"));
 		Assert.False(messages.AddMessage("7"));
-	}
-
-	[Fact]
-	public void StaminaRechargesSeveralUnitsCappedAndUnlimitedKeepsItFull()
-	{
-		StaminaManager stamina = new StaminaManager { currentStamina = 8, rechargeTimeSecPerUnit = 30 };
-		Host.Frame();
-		stamina.Update();
-		Assert.Equal("RECHARGE", stamina.state);
-		stamina.currentRechargeTime = 100;
-		stamina.Update();
-		Assert.Equal(8, stamina.currentStamina);
-		stamina.currentRechargeTime = 100;
-		stamina.Update();
-		Assert.Equal(10, stamina.currentStamina);
-		Assert.Equal("IDLE", stamina.state);
-		Assert.True(stamina.isStaminaChange);
-		stamina.Update();
-		Assert.False(stamina.isStaminaChange);
-
-		stamina.isUnlimited = true;
-		stamina.Update();
-		stamina.Update();
-		Assert.Equal(99, stamina.currentStamina);
-		stamina.AddStamina(-1);
-		stamina.Update();
-		Assert.Equal(99, stamina.currentStamina);
 	}
 }

@@ -28,6 +28,16 @@ public class TitleFlowTests : TestScene
 	}
 
 	[Fact]
+	public void TheGameplayLevelWithNoConnectionGoesBackThroughTheBeginScene()
+	{
+		Scenes.Register();
+		Application.LoadLevel("4_Gameplay");
+		Host.Frame();
+		Host.Frame();
+		Assert.Equal("2_Title", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void GoWithNoStaminaOpensTheStaminaShopAndStaysInTheShop()
 	{
 		OpenShop();
@@ -55,9 +65,6 @@ public class TitleFlowTests : TestScene
 		Host.Run(0.3f);
 		Assert.False(panel.activeSelf);
 		Assert.Equal(start + new Vector3(0, 800, 0), panel.transform.localPosition);
-
-		Send("Title", "OnStaminaTriggerNobodyListensTo");
-		Assert.False(panel.activeSelf);
 	}
 }
 

@@ -96,10 +96,10 @@ public class AndroidInventory
 
 public class AndroidInAppPurchaseManager : EventDispatcher
 {
-	public const string ON_BILLING_SETUP_FINISHED = "on_billing_setup_finished";
-	public const string ON_RETRIEVE_PRODUC_FINISHED = "on_retrieve_produc_finished";
-	public const string ON_PRODUCT_PURCHASED = "on_product_purchased";
-	public const string ON_PRODUCT_CONSUMED = "on_product_consumed";
+	public const string ON_BILLING_SETUP_FINISHED = "BillingReady";
+	public const string ON_RETRIEVE_PRODUC_FINISHED = "ProductsLoaded";
+	public const string ON_PRODUCT_PURCHASED = "PurchaseAnswered";
+	public const string ON_PRODUCT_CONSUMED = "ConsumeAnswered";
 
 	// The store's catalog (product id to price), as the store console would hold it; kept by the device.
 	public static readonly Dictionary<string, string> catalog = new Dictionary<string, string>();
@@ -119,7 +119,7 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 	public static void SetPaidForTest(string SKU) { paidForTest.Add(SKU); }
 
 	public void addProduct(string SKU) { if (!requested.Contains(SKU)) requested.Add(SKU); }
-	public void loadStore(string base64EncodedPublicKey) { DispatchLater(ON_BILLING_SETUP_FINISHED, new BillingResult(true, "Setup successful.")); }
+	public void loadStore(string base64EncodedPublicKey) { DispatchLater(ON_BILLING_SETUP_FINISHED, new BillingResult(true, "Store ready")); }
 	public void retrieveProducDetails()
 	{
 		foreach (string sku in requested)
@@ -129,7 +129,7 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 			if (owned.Contains(sku)) inventory.purchased.Add(sku);
 		}
 		IsInventoryLoaded = true;
-		DispatchLater(ON_RETRIEVE_PRODUC_FINISHED, new BillingResult(true, "Inventory refresh successful."));
+		DispatchLater(ON_RETRIEVE_PRODUC_FINISHED, new BillingResult(true, "Products loaded"));
 	}
 	public void purchase(string SKU)
 	{
@@ -140,19 +140,19 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 		}
 		owned.Add(SKU);
 		inventory.purchased.Add(SKU);
-		DispatchLater(ON_PRODUCT_PURCHASED, new BillingResult(true, "Success", SKU));
+		DispatchLater(ON_PRODUCT_PURCHASED, new BillingResult(true, "Paid", SKU));
 	}
 	public void consume(string SKU)
 	{
 		bool had = inventory.purchased.Remove(SKU);
 		owned.Remove(SKU);
-		DispatchLater(ON_PRODUCT_CONSUMED, had ? new BillingResult(true, "Successful consume", SKU) : new BillingResult(false, "Item not owned"));
+		DispatchLater(ON_PRODUCT_CONSUMED, had ? new BillingResult(true, "Consumed", SKU) : new BillingResult(false, "Nothing to consume: the product is not owned"));
 	}
 }
 
 public class IOSInAppPurchaseManager : EventDispatcher
 {
-	public const string TRANSACTION_COMPLETE = "transaction_complete";
+	public const string TRANSACTION_COMPLETE = "TransactionAnswered";
 	static IOSInAppPurchaseManager _instance;
 	public static IOSInAppPurchaseManager instance { get { return Instance(ref _instance); } }
 	// Unpaid, like every purchase here; the answer goes to whoever listens for it.

@@ -50,7 +50,7 @@ public class PhotonView : MonoBehaviour
 				return;
 			}
 		}
-		Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC] attribute!");
+		Debug.LogError("RPC " + methodName + " reaches no [RPC] method on view " + viewID);
 	}
 }
 
@@ -79,7 +79,7 @@ public static class PhotonNetwork
 		GameObject prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null)
 		{
-			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
+			Debug.LogError("No prefab named " + prefabName + " to instantiate");
 			return null;
 		}
 		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);

@@ -29,7 +29,7 @@ namespace PathologicalGames
 			if (inst == null)
 			{
 				inst = ((GameObject)Instantiate(prefab.gameObject)).transform;
-				inst.name = prefab.name + (spawned.Count + 1).ToString("#000");
+				inst.name = prefab.name + " " + (spawned.Count + 1);
 				inst.parent = transform;
 				inst.gameObject.AddComponent<PooledFrom>().prefab = prefab;
 			}

@@ -357,6 +357,13 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f, time;
 		public bool playOnAwake = true, isPlaying;
 		public void Play() { isPlaying = clip != null; time = 0; }
+		// The clip's playing position runs in real time, at its pitch, until the clip ends.
+		internal void Advance(float dt)
+		{
+			if (!isPlaying) return;
+			time += dt * pitch;
+			if (time >= clip.length) { isPlaying = false; time = 0; }
+		}
 	}
 
 	public class ParticleEmitter : Component

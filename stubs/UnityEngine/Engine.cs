@@ -327,7 +327,7 @@ namespace UnityEngine
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+				Debug.LogError("Message " + name + " reached no method on " + go.name);
 		}
 
 		// ------------------------------------------------------------------ destruction
@@ -380,7 +380,7 @@ namespace UnityEngine
 			Action build;
 			if (!levels.TryGetValue(name, out build))
 			{
-				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("No level named " + name + " to load");
 				return;
 			}
 			foreach (GameObject go in objects.ToArray())
@@ -456,6 +456,8 @@ namespace UnityEngine
 			}
 			foreach (Component c in all.ToArray())
 			{
+				AudioSource source = c as AudioSource;
+				if (source != null && !source.destroyed && !source.owner.isAsset) source.Advance(Time.unscaledDeltaTime);
 				Animator a = c as Animator;
 				if (a == null || a.destroyed || !a.enabled || a.owner.isAsset || !a.owner.activeInHierarchy) continue;
 				a.Advance(Time.deltaTime);

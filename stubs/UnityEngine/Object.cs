@@ -374,7 +374,7 @@ namespace UnityEngine
 		{
 			if (!gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("No coroutine on " + name + ": its object is inactive");
 				return null;
 			}
 			Coroutine c = new Coroutine();
