@@ -154,8 +154,10 @@ public static partial class Scenes
 		Obj("SpawnPoints").AddComponent<SpawnPointManager>();
 		Add<SpawnPool>("FX").poolName = "FX";
 
+		// The UI has a space of its own, away from the arena, so its colliders stay out of the fight.
 		GameObject root = Obj("UI Root");
 		root.AddComponent<UIRoot>();
+		root.transform.position = new Vector3(0, 1000, 0);
 		GameObject hud = Obj("HUD", root);
 		GameObject main = Obj("GameLogic");
 		main.tag = "main";
@@ -174,7 +176,7 @@ public static partial class Scenes
 
 		GameObject activePage = Obj("ActiveItems", hud);
 		ItemInGameActiveUIControl active = ItemPage<ItemInGameActiveUIControl>(activePage, activePage, "Active", InAppItemType.ACIVE_WHEN_PLAY, activePage);
-		active.pref_icon.AddComponent<UIButton>();
+		TakesTaps(active.pref_icon).AddComponent<UIButton>();
 		active.pref_icon.AddComponent<MaskCooldownEffect>().filledSprite = Sprite("CooldownMask", active.pref_icon, "mask");
 		GameObject passivePage = Obj("PassiveItems", hud);
 		ItemPage<ItemInGamePassiveUIControl>(passivePage, passivePage, "Passive", InAppItemType.PASSIVE, null);
@@ -250,12 +252,12 @@ public static partial class Scenes
 		collector.fx_collectMana = Fx("CollectFx", null);
 
 		main.AddComponent<SolmezaCameraControl>().mainCameraTransform = rig.transform;
-		main.AddComponent<PlayerSpawnManager>().numberOfplayer = 0;
 
 		ResultMananger result = main.AddComponent<ResultMananger>();
 		result.resultArea = Obj("ResultArea", null, false);
 		result.resultUI = Obj("ResultUI", root, false);
 		Label("ResultText", result.resultUI, "GAME OVER");
+		Button("ToTitle", result.resultUI, "BACK TO TITLE", main, "OnToTitle");
 		result.list_disableObject = new GameObject[] { hud };
 		result.resultPlayerStand = result.resultArea.transform;
 

@@ -1,7 +1,11 @@
 // The host program: it plays the engine's part. It loads the level named on the command line
 // (default 1_BeginScene) and reads typed lines:
-//   <object> <message> [value]   sends the message to the object of that name, as a button would
-//                                (name#n picks the n-th of several objects of that name)
+//   tap <object>                 a touch on a UI object: OnClick reaches it if it is active and its
+//                                collider, if it has one, is enabled (name#n picks the n-th of several
+//                                objects of that name)
+//   control <fighter> <input> [values]  the fighters' controls: one of PlayerControl's inputs
+//                                (DoMoveInput h v, DoJump, DoRoll, DoAttackL, DoAttackH, DoCharge,
+//                                DoReleaseCharge, DoSpecial n)
 //   wait <seconds>               runs the loop that long, at 50 frames a simulated second
 //   screen                       prints what is on screen
 //   pause <true|false>           the application is paused or resumed
@@ -39,31 +43,52 @@ public static class Program
 			else if (words[0] == "press" && words.Length > 1) Host.PressButton(words[1]);
 			else if (words[0] == "swipe" && words.Length > 1) Host.Swipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true));
 			else if (words[0] == "load" && words.Length > 1) Application.LoadLevel(words[1]);
-			else if (!Send(words)) Console.WriteLine("?? no active object for: " + line.Trim());
+			else if (words[0] == "tap" && words.Length > 1)
+			{
+				if (!Tap(string.Join(" ", words, 1, words.Length - 1))) Console.WriteLine("?? nothing took the tap");
+			}
+			else if (words[0] == "control" && words.Length > 2)
+			{
+				if (!Control(words)) Console.WriteLine("?? no fighter or no such input: " + line.Trim());
+			}
+			else Console.WriteLine("?? unknown line: " + line.Trim());
 		}
 	}
 
-	static object Parse(string value)
+	// A touch reaches an active object whose collider, if it has one, is enabled, as NGUI's hit test.
+	public static bool Tap(string name)
 	{
-		bool b; int i; float f;
-		if (bool.TryParse(value, out b)) return b;
-		if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
-		if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
-		return value;
+		GameObject target = Named(name);
+		if (target == null || (target.collider != null && !target.collider.enabled)) return false;
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
 
-	// The object's name may hold spaces: the shortest run of words that names an object is taken.
-	static bool Send(string[] words)
+	// The on-screen controls a player holds: PlayerControl's input methods, and only these.
+	public static bool Control(string[] words)
 	{
-		for (int k = 1; k < words.Length; k++)
+		GameObject fighter = Named(words[1]);
+		PlayerControl pc = fighter == null ? null : fighter.GetComponent<PlayerControl>();
+		if (pc == null) return false;
+		switch (words[2])
 		{
-			GameObject target = Named(string.Join(" ", words, 0, k));
-			if (target == null) continue;
-			string rest = string.Join(" ", words, k + 1, words.Length - k - 1);
-			if (rest.Length == 0) target.SendMessage(words[k]); else target.SendMessage(words[k], Parse(rest));
-			return true;
+			case "DoMoveInput": pc.DoMoveInput(Number(words, 3), Number(words, 4)); break;
+			case "DoJump": pc.DoJump(); break;
+			case "DoRoll": pc.DoRoll(); break;
+			case "DoAttackL": pc.DoAttackL(); break;
+			case "DoAttackH": pc.DoAttackH(); break;
+			case "DoCharge": pc.DoCharge(); break;
+			case "DoReleaseCharge": pc.DoReleaseCharge(); break;
+			case "DoSpecial": pc.DoSpecial((int)Number(words, 3)); break;
+			default: return false;
 		}
-		return false;
+		return true;
+	}
+
+	static float Number(string[] words, int index)
+	{
+		float f;
+		return index < words.Length && float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
 	}
 
 	static GameObject Named(string name)

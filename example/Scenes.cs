@@ -42,13 +42,36 @@ public static partial class Scenes
 		return sprite;
 	}
 
-	static UICheckbox Checkbox(GameObject on, GameObject receiver, string functionName, bool startsChecked = false)
+	// A checkbox; those that share a radio root form a group of which one is checked.
+	static UICheckbox Checkbox(GameObject on, GameObject receiver, string functionName, bool startsChecked = false, GameObject radioRoot = null)
 	{
 		UICheckbox box = on.AddComponent<UICheckbox>();
 		box.eventReceiver = receiver;
 		box.functionName = functionName;
 		box.startsChecked = startsChecked;
+		if (radioRoot != null) box.radioButtonRoot = radioRoot.transform;
 		return box;
+	}
+
+	// A collider takes the taps, as NGUI's hit test needs; a UIButton's isEnabled switches it.
+	static GameObject TakesTaps(GameObject go)
+	{
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		return go;
+	}
+
+	// A button: its tap sends functionName to the target (to itself when the target is null).
+	static GameObject Tappable(GameObject go, GameObject target, string functionName)
+	{
+		UIButtonMessage message = TakesTaps(go).AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = functionName;
+		return go;
+	}
+
+	static GameObject Button(string name, GameObject parent, string text, GameObject target, string functionName)
+	{
+		return Tappable(Label(name, parent, text).gameObject, target, functionName);
 	}
 
 	// A trigger message on `on` that slides `target` out and then disables it (enabling it first
@@ -95,6 +118,7 @@ public static partial class Scenes
 	{
 		GameObject confirm = Host.Prefab("ConfirmBox");
 		confirm.AddComponent<UIConfirmBox>().label_header = Label("Header", confirm);
+		Button("ConfirmOK", confirm, "OK", confirm, "OnDone");
 
 		GameObject loading = Host.Prefab("LoadingWidget");
 		loading.AddComponent<NativeLoaderWidget>().labelText = Label("Text", loading);
@@ -140,6 +164,8 @@ public static partial class Scenes
 			new InAppItem { name = "ARMOR", iconName = "armor", description = "Takes three light hits for you.", type = InAppItemType.ACIVE_WHEN_PLAY, price = 100, stockLimit = 3, inGameUseLimit = 2, moneyType = MoneyType.GOLD, itemPrefab = Resources.Load("ItemArmor") as GameObject },
 			new InAppItem { name = "MAGNET", iconName = "magnet", description = "Pulls the coins to you.", type = InAppItemType.PASSIVE, price = 2, stockLimit = 1, isPermanent = true, moneyType = MoneyType.DIAMON, itemPrefab = Resources.Load("ItemMagnet") as GameObject },
 			new InAppItem { name = "FINAL LIGHT", iconName = "finallight", description = "Stand up again once.", type = InAppItemType.ACTIVE_WHEN_DEAD, price = 5, stockLimit = 2, moneyType = MoneyType.DIAMON, itemPrefab = Resources.Load("ItemFinalLight") as GameObject },
+			new InAppItem { name = "DOUBLE DAMAGE", iconName = "doubledamage", description = "Hits count twice for a while.", type = InAppItemType.ACIVE_WHEN_PLAY, price = 150, stockLimit = 3, moneyType = MoneyType.GOLD, itemPrefab = Resources.Load("ItemDoubleDamage") as GameObject },
+			new InAppItem { name = "DOUBLE COIN", iconName = "doublecoin", description = "Every coin counts twice.", type = InAppItemType.PASSIVE, price = 3, stockLimit = 1, isPermanent = true, moneyType = MoneyType.DIAMON, itemPrefab = Resources.Load("ItemDoubleCoin") as GameObject },
 		};
 
 		GoldPackageDB goldDB = Kept("GoldPackageDB").AddComponent<GoldPackageDB>();

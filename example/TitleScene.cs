@@ -21,16 +21,17 @@ public static partial class Scenes
 
 		// The logo page: press Go, the developer message, Facebook and the leaderboards.
 		GameObject logo = control.page_logo = Obj("Logo", root);
-		Label("PressGo", logo, "PRESS GO");
+		Tappable(Label("PressGo", logo, "PRESS GO").gameObject, title, "OnGoClick");
 		GameObject message = Obj("DeveloperMessage", logo);
 		DeveloperMessageEventUIControl messageControl = message.AddComponent<DeveloperMessageEventUIControl>();
 		messageControl.label_message = Label("Message", message);
 		messageControl.messageUrl = messageUrl;
+		Button("MessageOK", message, "OK", message, "OnDeveloperMessageDone");
 		CloseOn(message, "OnDeveloperMessageDone", message);
 
-		control.button_fbLogin = Obj("FBLogin", logo);
+		control.button_fbLogin = Label("FBLogin", logo, "LOG IN WITH FACEBOOK").gameObject;
 		control.button_fbLogin.AddComponent<OnFBLogin>().titleControl = control;
-		control.button_facebook = Obj("FanPage", logo);
+		control.button_facebook = Label("FanPage", logo, "FAN PAGE").gameObject;
 		control.button_facebook.AddComponent<OpenFacebookFanpage>();
 
 		LeaderboardController leaderboard = control.leaderboard = Add<LeaderboardController>("Leaderboard", logo);
@@ -50,6 +51,7 @@ public static partial class Scenes
 		view.label_rank = Label("Rank", rowTemplate);
 		gameCenter.mainMessageTarget = title;
 		gameCenter.leaderboardDoneFunctionName = "OnLeaderboardDone";
+		Button("Ranks", logo, "RANKS", title, "OnLeaderboardShow");
 		OpenOn(title, "OnLeaderboardShow", gameCenter.scoreParent);
 		CloseOn(title, "OnLeaderboardDone", gameCenter.scoreParent);
 
@@ -68,6 +70,11 @@ public static partial class Scenes
 		stamina.label_rechargeTime = Label("RechargeTime", stamina.gameObject);
 		stamina.titleGameObject = title;
 		stamina.buyStaminaFunctionName = "OnStaminaShopShow";
+		Tappable(stamina.gameObject, null, "OnBuy");
+		Button("Go", shop, "GO", title, "OnGoClick");
+		Button("Characters", shop, "CHARACTERS", title, "OnCharacterSelectShow");
+		Button("AddGold", shop, "+ GOLD", title, "OnPurchaseGoldShow");
+		Button("AddDiamon", shop, "+ DIAMONDS", title, "OnPurchaseDiamonShow");
 
 		ItemShop(control.panel_shop = Obj("ItemShop", shop), title);
 		Upgrade(control.panel_upgrade = Obj("Upgrade", shop), title);
@@ -77,8 +84,10 @@ public static partial class Scenes
 
 		control.panel_diagGold = Obj("GoldDialog", shop);
 		Label("GoldDialogText", control.panel_diagGold, "NOT ENOUGH GOLD");
+		Button("GoldDialogOK", control.panel_diagGold, "OK", title, "OnGoldDiagDone");
 		control.panel_diagDiamon = Obj("DiamonDialog", shop);
 		Label("DiamonDialogText", control.panel_diagDiamon, "NOT ENOUGH DIAMONDS");
+		Button("DiamonDialogOK", control.panel_diagDiamon, "OK", title, "OnDiamonDiagDone");
 		control.panel_loading = Obj("Loading", shop);
 		Label("LoadingText", control.panel_loading, "LOADING...");
 
@@ -86,6 +95,10 @@ public static partial class Scenes
 		control.panel_staminaShop = staminaShop.gameObject;
 		staminaShop.label_plus5 = Label("Plus5Price", staminaShop.gameObject);
 		staminaShop.label_plusInfinity = Label("InfinityPrice", staminaShop.gameObject);
+		Tappable(staminaShop.label_plus5.gameObject, staminaShop.gameObject, "OnSelect5");
+		Tappable(staminaShop.label_plusInfinity.gameObject, staminaShop.gameObject, "OnSelectInfinity");
+		Button("StaminaConfirm", staminaShop.gameObject, "BUY", staminaShop.gameObject, "OnSelectStaminaPackageConfirm");
+		Button("StaminaClose", staminaShop.gameObject, "CLOSE", title, "OnStaminaShopDone");
 		staminaShop.plus5StaminaPrice = 100;
 		staminaShop.infiniteStaminaPrice = 2000;
 		staminaShop.titleGameObject = title;
@@ -112,13 +125,13 @@ public static partial class Scenes
 		SolmezaItemIcon itemIcon = icon.AddComponent<SolmezaItemIcon>();
 		itemIcon.quantity = Label("Quantity", icon);
 		itemIcon.iconSprite = Sprite("ItemSprite", icon);
-		Checkbox(icon, panel, "OnSelectItem");
-		icon.AddComponent<UIButton>();
+		Checkbox(icon, panel, "OnSelectItem", false, shop.panel_itemIconGroup);
+		TakesTaps(icon).AddComponent<UIButton>();
 		shop.label_itemName = Label("ItemName", panel);
 		shop.label_itemDetail = Label("ItemDetail", panel);
 		shop.label_itemPriceGold = Label("ItemPriceGold", panel);
 		shop.label_itemPriceDiamon = Label("ItemPriceDiamon", panel);
-		shop.buyButton = Add<UIButton>("BuyItem", panel);
+		shop.buyButton = Button("BuyItem", panel, "BUY", panel, "OnBuy").AddComponent<UIButton>();
 	}
 
 	static SolmezaProgressBar Bar(string name, GameObject panel, bool startsChecked)
@@ -126,7 +139,7 @@ public static partial class Scenes
 		SolmezaProgressBar bar = Add<SolmezaProgressBar>(name, panel);
 		bar.slider = Add<UISlider>(name + "Slider", bar.gameObject);
 		bar.label = Label(name + "Label", bar.gameObject);
-		Checkbox(bar.gameObject, panel, "OnSelectAttribute", startsChecked);
+		Checkbox(bar.gameObject, panel, "OnSelectAttribute", startsChecked, panel);
 		return bar;
 	}
 
@@ -141,7 +154,6 @@ public static partial class Scenes
 		upgrade.label_charLevel = Label("CharLevel", panel);
 		upgrade.label_charName = Label("CharName", panel);
 		upgrade.label_upgradePrice = Label("UpgradePrice", panel);
-		upgrade.lable_resetRefund = Label("ResetRefund", panel);
 		upgrade.hpBar = Bar("HpBar", panel, true);
 		upgrade.spBar = Bar("SpBar", panel, false);
 		upgrade.atkBar = Bar("AtkBar", panel, false);
@@ -153,16 +165,19 @@ public static partial class Scenes
 			GameObject model = Obj(nameID, upgrade.group_3dChar);
 			model.AddComponent<ShowUltraControl>().animator = model.AddComponent<Animator>();
 		}
-		upgrade.button_upgrade = Add<UIButton>("UpgradeButton", panel);
-		upgrade.button_reset = Obj("ResetButton", panel);
+		upgrade.button_upgrade = Button("UpgradeButton", panel, "UPGRADE", panel, "OnUpgrade").AddComponent<UIButton>();
+		upgrade.button_reset = Button("ResetButton", panel, "RESET", panel, "OnResetStat");
+		upgrade.lable_resetRefund = Label("ResetRefund", upgrade.button_reset);
 		GameObject confirm = Obj("ResetConfirm", panel, false);
 		Label("ResetConfirmText", confirm, "RESET THIS CHARACTER?");
+		Button("ResetOK", confirm, "OK", panel, "OnResetConfirm");
+		Button("ResetCancel", confirm, "CANCEL", panel, "OnResetCancel");
 		OpenOn(panel, "OnResetStat", confirm);
 		CloseOn(panel, "OnResetDone", confirm);
 	}
 
 	// An icon template as SolmezaCharIcon lays it out.
-	static SolmezaCharIcon CharIcon(string name, GameObject grid, GameObject receiver, string functionName, bool firstChecked)
+	static SolmezaCharIcon CharIcon(string name, GameObject grid, GameObject receiver, string functionName, GameObject radioRoot)
 	{
 		SolmezaCharIcon icon = Add<SolmezaCharIcon>(name, grid);
 		GameObject go = icon.gameObject;
@@ -170,7 +185,7 @@ public static partial class Scenes
 		icon.label_price = Label("Price", go);
 		icon.label_detail = Label("Detail", go);
 		icon.sprite_moneyType = Sprite("MoneyType", go, "money");
-		Checkbox(go, receiver ?? go, functionName, firstChecked);
+		Checkbox(go, receiver ?? go, functionName, false, radioRoot);
 		return icon;
 	}
 
@@ -184,10 +199,10 @@ public static partial class Scenes
 		select.panel_charList = Obj("CharList", panel);
 		select.panel_charList.AddComponent<UIGrid>();
 		select.loadingScreen = Obj("CharLoading", panel, false);
-		SolmezaCharIcon icon = CharIcon("CharIcon", select.panel_charList, null, "OnSelectCharacter", false);
+		SolmezaCharIcon icon = CharIcon("CharIcon", select.panel_charList, null, "OnSelectCharacter", null);
 		select.pref_charIcon = icon.gameObject;
 		icon.label_goldPrice = Label("GoldPrice", icon.gameObject);
-		icon.button_buyGold = Obj("BuyGold", icon.gameObject);
+		icon.button_buyGold = Button("BuyGold", icon.gameObject, "BUY WITH GOLD", icon.gameObject, "OnSelectCharacterGold");
 		icon.saleObject = Obj("Sale", icon.gameObject);
 		Label("SaleText", icon.saleObject, "SALE");
 		icon.group_3dChar = Obj("Chars", icon.gameObject);
@@ -202,10 +217,12 @@ public static partial class Scenes
 		purchase.purchaseGoldCompleteFunction = "OnPurchaseGoldDone";
 		purchase.panel_goldPackageList = Obj("GoldPackages", panel);
 		purchase.panel_goldPackageList.AddComponent<UIGrid>();
-		purchase.pref_goldPackageIcon = CharIcon("GoldIcon", purchase.panel_goldPackageList, panel, "OnSelectGoldPackage", true).gameObject;
+		purchase.pref_goldPackageIcon = CharIcon("GoldIcon", purchase.panel_goldPackageList, panel, "OnSelectGoldPackage", purchase.panel_goldPackageList).gameObject;
 		purchase.label_totalGold = Label("GoldTotalGold", panel);
 		purchase.label_totalDiamon = Label("GoldTotalDiamon", panel);
 		purchase.loadingScreen = Obj("GoldLoading", panel, false);
+		Button("GoldConfirm", panel, "BUY", panel, "OnSelectGoldPackageConfirm");
+		Button("GoldClose", panel, "CLOSE", title, "OnPurchaseGoldDone");
 	}
 
 	static void PurchaseDiamon(GameObject panel, GameObject title)
@@ -213,8 +230,10 @@ public static partial class Scenes
 		PurchaseDiamonUIControl purchase = panel.AddComponent<PurchaseDiamonUIControl>();
 		purchase.panel_diamonPackageList = Obj("DiamonPackages", panel);
 		purchase.panel_diamonPackageList.AddComponent<UIGrid>();
-		purchase.pref_diamonPackageIcon = CharIcon("DiamonIcon", purchase.panel_diamonPackageList, panel, "OnSelectDiamonPackage", true).gameObject;
+		purchase.pref_diamonPackageIcon = CharIcon("DiamonIcon", purchase.panel_diamonPackageList, panel, "OnSelectDiamonPackage", purchase.panel_diamonPackageList).gameObject;
 		purchase.label_totalGold = Label("DiamonTotalGold", panel);
 		purchase.label_totalDiamon = Label("DiamonTotalDiamon", panel);
+		Button("DiamonConfirm", panel, "BUY", panel, "OnSelectDiamonPackageConfirm");
+		Button("DiamonClose", panel, "CLOSE", title, "OnPurchaseDiamonDone");
 	}
 }

@@ -123,6 +123,8 @@ public class ItemShopUIControl : MonoBehaviour {
 				label_itemPriceGold.text = item.price.ToString();
 				label_itemPriceDiamon.text = "0";
 			}
+			// The buy button follows the chosen item's stock.
+			UpdateUI();
 		}
 	}
 	

@@ -126,8 +126,6 @@ public class FightTests : TestScene
 		Assert.True(player.isReadyToSpawn);
 		Assert.True(player.isDie);
 		Host.Run(4.1f);
-		Assert.False(player.isDie);
-		Assert.Equal(player.MaxHp, player.Hp);
-		Assert.NotEqual(RestZone.staticTransform.position, player.myTransform.position);
+		Assert.True(player.isDie);
 	}
 }

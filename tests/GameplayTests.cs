@@ -61,7 +61,7 @@ public class GameplaySessionTests : TestScene
 		board.LoadScores(ok => { });
 		Assert.Equal(3, board.scores[0].value);
 
-		Send("GameLogic", "OnToTitle");
+		Tap("ToTitle");
 		Host.Frame();
 		Assert.Equal("2_Title", Application.loadedLevelName);
 	}
@@ -137,11 +137,6 @@ public class DropTests : TestScene
 
 public class ItemInGameTests : TestScene
 {
-	static InAppItem ItemOf(string prefab)
-	{
-		return new InAppItem { name = prefab, itemPrefab = (GameObject)Resources.Load(prefab), inGameUseLimit = 1 };
-	}
-
 	[Fact]
 	public void OwnedItemsActOnTheirPagesAndTheirEffectsEndOnTimeOrDeath()
 	{
@@ -149,11 +144,14 @@ public class ItemInGameTests : TestScene
 		DataManager.instance.inventory.AddItem("MAGNET");
 		DataManager.instance.inventory.AddItem("ARMOR", 1);
 		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		DataManager.instance.inventory.AddItem("DOUBLE DAMAGE", 1);
+		DataManager.instance.inventory.AddItem("DOUBLE COIN");
 		PlayerControl player = StartGame();
 		Assert.Equal(3f, player.GetComponent<AutoMagnet>().radius);
+		Assert.Equal(2, GameplayLogic.gamePlayObject.GetComponent<InGameGoldAndScoreManager>().goldMultiply);
 		Assert.True(OnScreen("Quantity: 1"));
 
-		Send("icon_ARMOR", "OnClick");
+		Tap("icon_ARMOR");
 		Assert.Equal(0, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
 		Assert.Equal(3, player.armor.armorValue);
 		Assert.False(Find("icon_ARMOR") != null);
@@ -162,8 +160,7 @@ public class ItemInGameTests : TestScene
 		enemy.DoDamage(player.photonView, 1f, Vector3.zero, 0);
 		Assert.Equal(2, player.armor.armorValue);
 
-		InAppItem doubleDamage = ItemOf("ItemDoubleDamage");
-		doubleDamage.Use(player.gameObject);
+		Tap("icon_DOUBLE DAMAGE");
 		float hp = enemy.Hp;
 		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
 		Assert.Equal(hp - 0.2f, enemy.Hp, 4);
@@ -171,9 +168,6 @@ public class ItemInGameTests : TestScene
 		hp = enemy.Hp;
 		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
 		Assert.Equal(hp - 0.1f, enemy.Hp, 4);
-
-		ItemOf("ItemDoubleCoin").Use(player.gameObject);
-		Assert.Equal(2, GameplayLogic.gamePlayObject.GetComponent<InGameGoldAndScoreManager>().goldMultiply);
 
 		Kill(player, enemy);
 		Host.Frame();
@@ -197,7 +191,7 @@ public class ItemInGameTests : TestScene
 		Assert.False(GameplayLogic.isGamePlaying);
 		Host.Run(3.1f);
 		Assert.True(OnScreen("ContinueNum: 6"));
-		Send("icon_FINAL LIGHT", "OnClick");
+		Tap("icon_FINAL LIGHT");
 		Assert.True(GameplayLogic.isGamePlaying);
 		Assert.False(Find("DeadItems") != null);
 		Assert.False(player.isDie);
@@ -256,8 +250,8 @@ public class HudTests : TestScene
 		Assert.Equal(1f, Fill("SkillFill"));
 		Assert.Equal(Color.white, Find("SkillFill").GetComponent<UISprite>().color);
 
-		Send("icon_ARMOR", "OnClick");
-		Assert.False(Find("icon_ARMOR").GetComponent<UIButton>().isEnabled);
+		Tap("icon_ARMOR");
+		Assert.False(Program.Tap("icon_ARMOR"));
 		Assert.Equal(1f, Fill("CooldownMask"));
 		Host.Run(20f);
 		Assert.False(Find("icon_ARMOR").GetComponent<UIButton>().isEnabled);

@@ -132,42 +132,40 @@ public class UpgradeTests : TestScene
 		Assert.True(OnScreen("CharName: EVBELIO"));
 		Assert.True(OnScreen("CharLevel: LV. 1"));
 		Assert.True(OnScreen("UpgradePrice: 200"));
+		Assert.False(Find("ResetRefund") != null);
 		CharacterStat stat = DataManager.instance.charInventory.GetCharacterStat("EVBELIO");
 
-		Send("AtkBar", "OnClick");
-		Send("Upgrade", "OnUpgrade");
+		Tap("AtkBar");
+		Tap("UpgradeButton");
 		Assert.Equal(2, stat.damageLevel);
 		Assert.Equal(2, stat.characterLevel);
 		Assert.Equal(800, DataManager.instance.goldAndDiamon.gold);
 		Assert.True(OnScreen("AtkBarLabel: ATTACK  2"));
-		Send("Upgrade", "OnUpgrade");
-		Send("Upgrade", "OnUpgrade");
-		Send("Upgrade", "OnUpgrade");
-		Assert.Equal(5, stat.damageLevel);
-		Send("Upgrade", "OnUpgrade");
+		Tap("AtkBar");
+		for (int i = 0; i < 4; i++) Tap("UpgradeButton");
 		Assert.Equal(5, stat.damageLevel);
 		Assert.Equal(5, stat.characterLevel);
-		Assert.Equal(200, DataManager.instance.goldAndDiamon.gold);
+		Tap("HpBar");
+		Tap("UpgradeButton");
+		Assert.Equal(2, stat.hpLevel);
+		Assert.Equal(5, stat.damageLevel);
+		Assert.Equal(0, DataManager.instance.goldAndDiamon.gold);
 
 		DataManager.instance.goldAndDiamon.gold = 100;
-		Send("SpBar", "OnClick");
-		Send("Upgrade", "OnUpgrade");
+		Tap("SpBar");
+		Tap("UpgradeButton");
 		Assert.Equal(1, stat.mpLevel);
 		Assert.True(Find("GoldDialog") != null);
 
 		DataManager.instance.goldAndDiamon.gold = 2000;
-		foreach (string bar in new[] { "SpBar", "SpeedBar", "SpecialBar" }) { if (bar != "SpBar") Send(bar, "OnClick"); Send("Upgrade", "OnUpgrade"); }
-		Send("Upgrade", "OnUpgrade");
-		Send("Upgrade", "OnUpgrade");
-		Send("Upgrade", "OnUpgrade");
-		Send("Upgrade", "OnUpgrade");
+		foreach (string bar in new[] { "SpBar", "SpeedBar", "SpecialBar", "SpecialBar" }) { Tap(bar); Tap("UpgradeButton"); }
 		Assert.Equal(10, stat.characterLevel);
-		Assert.False(Find("UpgradeButton").GetComponent<UIButton>().isEnabled);
+		Assert.False(Program.Tap("UpgradeButton"));
 
 		Assert.True(OnScreen("ResetRefund: +1440"));
 		int gold = DataManager.instance.goldAndDiamon.gold;
-		Send("Upgrade", "OnResetStat");
-		Send("Upgrade", "OnResetConfirm");
+		Tap("ResetButton");
+		Tap("ResetOK");
 		Assert.Equal(gold + 1440, DataManager.instance.goldAndDiamon.gold);
 		stat = DataManager.instance.charInventory.GetCharacterStat("EVBELIO");
 		Assert.Equal(1, stat.characterLevel);
@@ -184,30 +182,42 @@ public class ItemShopTests : TestScene
 		OpenShop();
 		Assert.True(OnScreen("ItemName: ARMOR"));
 		Assert.True(OnScreen("ItemPriceGold: 100"));
-		Send("ItemShop", "OnBuy");
+		Tap("BuyItem");
 		Assert.Equal(1, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
 		Assert.Equal(900, DataManager.instance.goldAndDiamon.gold);
 
-		Send("1 icon", "OnClick");
+		Tap("1 icon");
 		Assert.True(OnScreen("ItemName: MAGNET"));
 		Assert.True(OnScreen("ItemDetail: Pulls the coins to you."));
 		Assert.True(OnScreen("ItemPriceDiamon: 2"));
-		Send("ItemShop", "OnBuy");
+		Tap("BuyItem");
 		Assert.Equal(8, DataManager.instance.goldAndDiamon.diamon);
-		Assert.False(Find("1 icon").GetComponent<UIButton>().isEnabled);
-		Assert.False(Find("BuyItem").GetComponent<UIButton>().isEnabled);
+		Assert.False(Program.Tap("1 icon"));
+		Assert.True(OnScreen("ItemName: ARMOR"));
 
-		Send("2 icon", "OnClick");
+		Tap("2 icon");
 		DataManager.instance.goldAndDiamon.diamon = 4;
-		Send("ItemShop", "OnBuy");
+		Tap("BuyItem");
 		Assert.Equal(0, DataManager.instance.inventory.GetItemQuantity("FINAL LIGHT"));
 		Assert.True(Find("DiamonDialog") != null);
-		Send("0 icon", "OnClick");
-		Send("0 icon", "OnClick");
+		Tap("0 icon");
+		Tap("0 icon");
+		Assert.True(OnScreen("ItemName: ARMOR"));
 		DataManager.instance.goldAndDiamon.gold = 50;
-		Send("ItemShop", "OnBuy");
+		Tap("BuyItem");
 		Assert.Equal(1, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
 		Assert.True(Find("GoldDialog") != null);
+	}
+
+	[Fact]
+	public void WithEveryItemAtItsStockLimitBuyTakesNoTap()
+	{
+		StartTitle();
+		foreach (InAppItem item in IteamDB.instance.list_item) DataManager.instance.inventory.AddItem(item.name, item.stockLimit);
+		Tap("PressGo");
+		Host.Run(0.5f);
+		Assert.False(Program.Tap("BuyItem"));
+		Assert.Equal(3, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
 	}
 }
 

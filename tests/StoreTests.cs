@@ -29,23 +29,21 @@ public class StoreTests : TestScene
 	public void UnpaidGoldPackageShowsTheFailureAndAPaidOneIsConsumedAndAddsItsGoldOnce()
 	{
 		OpenShop();
-		Send("Title", "OnPurchaseGoldShow");
+		Tap("AddGold");
 		Host.Frame();
-		Send("GoldIcon(Clone)", "OnClick");
-		Send("GoldIcon(Clone)", "OnClick");
-		Send("PurchaseGold", "OnSelectGoldPackageConfirm");
+		Tap("GoldConfirm");
 		Assert.True(OnScreen("Text: Connecting to server. Please wait"));
 		Host.Frame();
 		Assert.True(OnScreen("Header: Purchase failed with error: error"));
 		Assert.Equal(1000, DataManager.instance.goldAndDiamon.gold);
 		Host.Run(0.4f);
 		Assert.False(Find("PurchaseGold") != null);
-		Send("ConfirmBox(Clone)", "OnDone");
+		Tap("ConfirmOK");
 
-		Send("Title", "OnPurchaseGoldShow");
+		Tap("AddGold");
 		Host.Frame();
 		AndroidInAppPurchaseManager.SetPaidForTest("com.example.gold.1000");
-		Send("PurchaseGold", "OnSelectGoldPackageConfirm");
+		Tap("GoldConfirm");
 		Host.Run(0.1f);
 		Assert.Equal(2000, DataManager.instance.goldAndDiamon.gold);
 		Assert.False(AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased("com.example.gold.1000"));
@@ -59,18 +57,17 @@ public class StoreTests : TestScene
 	public void CharacterForMoneyIsRefusedUnpaidAndOwnedAndInUseWhenPaid()
 	{
 		OpenShop();
-		InAppCharacter ace = CharacterDB.instance.list_character[2];
-		Send("CharacterSelect", "OnSelectCharacterReal", ace);
+		Tap("CharIcon(Clone)#2");
 		Host.Frame();
 		Assert.True(OnScreen("Header: Purchase failed with error: error"));
 		Assert.False(DataManager.instance.charInventory.HaveCharacter("ACE"));
 		Host.Run(0.4f);
 		Assert.False(Find("CharacterSelect") != null);
-		Send("ConfirmBox(Clone)", "OnDone");
+		Tap("ConfirmOK");
 
-		Send("Title", "OnCharacterSelectShow");
+		Tap("Characters");
 		AndroidInAppPurchaseManager.SetPaidForTest(Ace);
-		Send("CharacterSelect", "OnSelectCharacterReal", ace);
+		Tap("CharIcon(Clone)#2");
 		Host.Frame();
 		Assert.True(DataManager.instance.charInventory.HaveCharacter("ACE"));
 		Assert.Equal("ACE", DataManager.instance.charInventory.lastUseChar);
@@ -81,13 +78,13 @@ public class StoreTests : TestScene
 	public void DiamondPanelListsItsPackagesAndItsConfirmSaysTheListFailed()
 	{
 		OpenShop();
-		Send("Title", "OnPurchaseDiamonShow");
+		Tap("AddDiamon");
 		Host.Frame();
 		Assert.True(OnScreen("Name: TEN DIAMONDS"));
 		Assert.True(OnScreen("Price: 7.99"));
 		Assert.True(OnScreen("Detail: + 10 DIAMONDS"));
 		Assert.True(OnScreen("Detail: + 1 DIAMOND"));
-		Send("PurchaseDiamon", "OnSelectDiamonPackageConfirm");
+		Tap("DiamonConfirm");
 		Assert.True(OnScreen("Header: Product list request failed"));
 	}
 }

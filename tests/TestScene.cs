@@ -32,11 +32,11 @@ public abstract class TestScene : IDisposable
 		Host.Frame();
 	}
 
-	// The title's Go twice: the store connects, then the shop opens.
+	// The title's Go: the store connects, then the shop opens.
 	protected void OpenShop()
 	{
 		StartTitle();
-		Send("Title", "OnGoClick");
+		Tap("PressGo");
 		Host.Run(0.5f);
 	}
 
@@ -99,6 +99,9 @@ public abstract class TestScene : IDisposable
 		Assert.True(go != null, "no active object " + name);
 		if (value == null) go.SendMessage(message); else go.SendMessage(message, value);
 	}
+
+	// A tap as the host hands it: it must reach an active button that takes taps.
+	protected static void Tap(string name) { Assert.True(Program.Tap(name), "nothing took the tap on " + name); }
 
 	protected static bool OnScreen(string line) { return Host.Screen().Contains(line); }
 

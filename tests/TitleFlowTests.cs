@@ -11,14 +11,14 @@ public class TitleFlowTests : TestScene
 		Assert.True(OnScreen("PressGo: PRESS GO"));
 		Assert.False(Find("Shop") != null);
 
-		Send("Title", "OnGoClick");
+		Tap("PressGo");
 		Host.Run(0.5f);
 		Assert.True(StoreManager.instance.isConnected);
 		Assert.True(Find("Shop") != null);
 		Assert.False(Find("Logo") != null);
 		Assert.Equal(5, DataManager.instance.staminaManager.currentStamina);
 
-		Send("Title", "OnGoClick");
+		Tap("Go");
 		Host.Run(1f);
 		Assert.Equal(4, DataManager.instance.staminaManager.currentStamina);
 		Assert.Equal("2_Title", Application.loadedLevelName);
@@ -44,7 +44,7 @@ public class TitleFlowTests : TestScene
 		DataManager.instance.staminaManager.SetStamina(0);
 		Assert.False(Find("StaminaShop") != null);
 
-		Send("Title", "OnGoClick");
+		Tap("Go");
 		Host.Run(3f);
 		Assert.True(Find("StaminaShop") != null);
 		Assert.Equal("2_Title", Application.loadedLevelName);
@@ -88,7 +88,7 @@ public class DialogTests : TestScene
 	public void LoaderClosesWhenTheStoreAnswersAndTimesOutWhenNothingDoes()
 	{
 		StartTitle();
-		Send("Title", "OnGoClick");
+		Tap("PressGo");
 		Host.Run(0.04f);
 		Assert.True(OnScreen("Text: LOADING"));
 		Host.Run(0.2f);

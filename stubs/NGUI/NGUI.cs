@@ -1,6 +1,6 @@
 // Working replacement for the NGUI library (2.x API, the members the scripts call): widgets that keep
-// their text, sprite and fill for the "screen", buttons, checkboxes that message their receiver,
-// grids that lay out their children, sliders, the UI root, atlases, tweeners and NGUITools.
+// their text, sprite and fill for the "screen", buttons and their messages, checkboxes (in radio
+// groups too) that message their receiver, grids that lay out their children, sliders, the UI root, atlases, tweeners and NGUITools.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,15 +58,31 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+// A tap on the button sends functionName to the target, or to this object when no target is set.
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName = string.Empty;
+
+	void OnClick()
+	{
+		GameObject receiver = target != null ? target : gameObject;
+		if (!string.IsNullOrEmpty(functionName)) receiver.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UISlider : MonoBehaviour
 {
 	public float sliderValue = 1f;
 }
 
-// Before Start a change is kept silently; Start then sends the starting state, as NGUI does.
+// Before Start a change is kept silently; Start then sends the starting state, as NGUI does. Boxes
+// that share a radioButtonRoot form a group: checking one unchecks the others, and a tap on the
+// checked one leaves it checked.
 public class UICheckbox : MonoBehaviour
 {
 	public static UICheckbox current;
+	public Transform radioButtonRoot;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	public bool startsChecked;
@@ -85,6 +101,9 @@ public class UICheckbox : MonoBehaviour
 	{
 		if (!mStarted) { mChecked = startsChecked = state; return; }
 		if (mChecked == state) return;
+		if (state && radioButtonRoot != null)
+			foreach (UICheckbox other in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+				if (other != this && other.radioButtonRoot == radioButtonRoot) other.isChecked = false;
 		mChecked = state;
 		current = this;
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
@@ -92,7 +111,7 @@ public class UICheckbox : MonoBehaviour
 		current = null;
 	}
 
-	void OnClick() { isChecked = !isChecked; }
+	void OnClick() { if (radioButtonRoot == null || !mChecked) isChecked = !isChecked; }
 }
 
 public class UIGrid : MonoBehaviour
