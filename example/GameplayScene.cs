@@ -5,8 +5,17 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// The playable characters are the CharacterDB's; the enemies come in waves.
+	// The playable characters are the CharacterDB's; the enemies come in waves. Each fighter's
+	// specials, by index: every skill prefab is some fighter's special.
 	public static readonly string[] enemies = { "BALTON", "ELECKING" };
+	public static readonly string[][] specials = {
+		new[] { "Skill_Explode", "Skill_BeamAttack", "Skill_Cross" },
+		new[] { "Skill_Guilotine", "Skill_EyeSlugger", "Skill_Charge", "Skill_Lightning" },
+		new[] { "Skill_Beam", "Skill_BeamParticle", "Skill_BeamCast", "Skill_FireBall" },
+		new[] { "Skill_FatherCatch", "Skill_RingPrison" },
+		new[] { "Skill_RingProjectile" },
+	};
+	static RuntimeAnimatorController fighterController;
 
 	static SpecialFx Fx(string prefab, Transform spawnTarget, bool isLocal = false)
 	{
@@ -20,7 +29,7 @@ public static partial class Scenes
 		return fx;
 	}
 
-	static PlayerControl Fighter(string name, int team, CharacterStat stat, string skill)
+	static PlayerControl Fighter(string name, int team, CharacterStat stat, string[] skills)
 	{
 		GameObject go = Host.Prefab(name);
 		go.tag = "Player";
@@ -31,7 +40,7 @@ public static partial class Scenes
 		body.center = new Vector3(0, 0.5f, 0);
 		go.AddComponent<AutoMagnet>();
 		GameObject model = Obj("Model", go);
-		model.AddComponent<Animator>();
+		model.AddComponent<Animator>().runtimeAnimatorController = fighterController;
 		model.AddComponent<BaseOnAnimateMove>();
 		Transform fist = Obj("Fist", go).transform;
 		fist.localPosition = new Vector3(0, 0.5f, 0.8f);
@@ -50,9 +59,22 @@ public static partial class Scenes
 		pc.hitFxHard = Fx("HitFx", fist);
 		pc.deadFx = Fx("DeadFx", go.transform);
 		pc.fx_groundImpact = Fx("HitFx", feet);
-		pc.list_specialFx = skill == null ? new SpecialFx[0] : new SpecialFx[] { Fx(skill, go.transform) };
-		foreach (SpecialFx special in pc.list_specialFx) special.localOffset = new Vector3(0, 0.5f, 0);
+		pc.list_specialFx = new SpecialFx[skills.Length];
+		for (int i = 0; i < skills.Length; i++)
+		{
+			pc.list_specialFx[i] = Fx(skills[i], go.transform);
+			pc.list_specialFx[i].localOffset = new Vector3(0, 0.5f, 0);
+		}
 		return pc;
+	}
+
+	// A floor of the size given, its top at the object's height.
+	static void Ground(GameObject go, float size)
+	{
+		go.layer = LayerMask.NameToLayer("Ground");
+		BoxCollider floor = go.AddComponent<BoxCollider>();
+		floor.size = new Vector3(size, 1, size);
+		floor.center = new Vector3(0, -0.5f, 0);
 	}
 
 	static void Drop(string name, string message)
@@ -62,6 +84,7 @@ public static partial class Scenes
 		c.isTrigger = true;
 		c.radius = 0.3f;
 		drop.AddComponent<Rigidbody>();
+		drop.AddComponent<SphereCollider>().radius = 0.15f;
 		DestroyIfHit hit = drop.AddComponent<DestroyIfHit>();
 		hit.message = message;
 		hit.ignoreTag = "Untagged";
@@ -84,12 +107,13 @@ public static partial class Scenes
 		Obj("Particles", dust).AddComponent<ParticleEmitter>();
 		SkillPrefabs();
 
-		Fighter("EVBELIO", 100, Stat(1, 1, 1, 1, 1), "Skill_Explode");
-		Fighter("SEVEN", 100, Stat(1, 2, 2, 1, 2), "Skill_Guilotine");
-		Fighter("ACE", 100, Stat(2, 1, 3, 2, 1), "Skill_Beam");
-		foreach (string enemy in enemies)
+		fighterController = FighterController();
+		Fighter("EVBELIO", 100, Stat(1, 1, 1, 1, 1), specials[0]);
+		Fighter("SEVEN", 100, Stat(1, 2, 2, 1, 2), specials[1]);
+		Fighter("ACE", 100, Stat(2, 1, 3, 2, 1), specials[2]);
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			PlayerControl pc = Fighter(enemy, 0, Stat(0, 0, 1, 0, 0), null);
+			PlayerControl pc = Fighter(enemies[i], 0, Stat(0, 0, 1, 0, 0), specials[characters.Length + i]);
 			pc.gameObject.AddComponent<CharacterAdditionalStat>().addStat = Stat(1, 0, 1, 0, 0, 0);
 		}
 
@@ -137,12 +161,10 @@ public static partial class Scenes
 		TimeScaleControl timeControl = cameraObject.AddComponent<TimeScaleControl>();
 		cameraObject.AddComponent<CamInHand>().swayDamage = 0.05f;
 
-		GameObject ground = Obj("Ground");
-		ground.layer = LayerMask.NameToLayer("Ground");
-		BoxCollider floor = ground.AddComponent<BoxCollider>();
-		floor.size = new Vector3(40, 1, 40);
-		floor.center = new Vector3(0, -0.5f, 0);
-		Obj("RestZone").AddComponent<RestZone>().transform.position = new Vector3(100, 0, 100);
+		Ground(Obj("Ground"), 40);
+		GameObject rest = Obj("RestZone");
+		rest.AddComponent<RestZone>().transform.position = new Vector3(100, 0, 100);
+		Ground(rest, 10);
 		Vector3[] points = { new Vector3(-4, 0, 0), new Vector3(4, 0, 0), new Vector3(0, 0, 4) };
 		for (int i = 0; i < points.Length; i++)
 		{

@@ -7,7 +7,7 @@
 //                                (DoMoveInput h v, DoJump, DoRoll, DoAttackL, DoAttackH, DoCharge,
 //                                DoReleaseCharge, DoSpecial n)
 //   wait <seconds>               runs the loop that long, at 50 frames a simulated second
-//   screen                       prints what is on screen
+//   screen                       prints what is on screen, and where the fighters and drops are
 //   pause <true|false>           the application is paused or resumed
 //   press <button>               a button (Fire1, Fire2, Fire3) is pressed for the next frame
 //   swipe <left|right|up|down>   a swipe on the touch screen
@@ -38,7 +38,15 @@ public static class Program
 			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			if (words[0] == "wait" && words.Length > 1) Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
-			else if (words[0] == "screen") foreach (string text in Host.Screen()) Console.WriteLine("  " + text);
+			else if (words[0] == "screen")
+			{
+				foreach (string text in Host.Screen()) Console.WriteLine("  " + text);
+				// The fighters and the drops, where the camera shows them.
+				foreach (PlayerControl pc in UnityEngine.Object.FindObjectsOfType<PlayerControl>())
+					Console.WriteLine("  " + pc.name + " at " + pc.transform.position + ", HP " + pc.Hp + (pc.isDie ? ", dead" : string.Empty));
+				foreach (DestroyIfHit drop in UnityEngine.Object.FindObjectsOfType<DestroyIfHit>())
+					Console.WriteLine("  " + drop.name + " at " + drop.transform.position);
+			}
 			else if (words[0] == "pause" && words.Length > 1) Host.Pause(bool.Parse(words[1]));
 			else if (words[0] == "press" && words.Length > 1) Host.PressButton(words[1]);
 			else if (words[0] == "swipe" && words.Length > 1) Host.Swipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), words[1], true));

@@ -1,6 +1,7 @@
 // The scenes, as the engine would load them: each builder makes only the objects, components and
 // inspector values that the scripts look up. The tests load the same scenes.
 using System;
+using PathologicalGames;
 using UnityEngine;
 
 public static partial class Scenes
@@ -208,6 +209,8 @@ public static partial class Scenes
 		GameObject cameraObject = Obj("Main Camera");
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>();
+		Ground(Obj("Ground"), 20);
+		Add<SpawnPool>("FX").poolName = "FX";
 		GameObject select = Obj("SelectCharacter");
 		SelectCharControl control = select.AddComponent<SelectCharControl>();
 		select.AddComponent<PlayerSelecterManager>();

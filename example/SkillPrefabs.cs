@@ -1,5 +1,5 @@
-// The special skills as prefabs: what a SpecialFx spawns when a fighter's special fires. The three
-// characters use Skill_Explode, Skill_Guilotine and Skill_Beam; the others are there to be given.
+// The special skills as prefabs: what a SpecialFx spawns when a fighter's special fires (the
+// fighters' specials are listed in GameplayScene.cs), and what those skills spawn in turn.
 using UnityEngine;
 
 public static partial class Scenes
@@ -18,7 +18,7 @@ public static partial class Scenes
 	static GameObject Projectile(GameObject go, float radius, bool networked)
 	{
 		if (networked) go.AddComponent<PhotonView>();
-		go.AddComponent<Rigidbody>();
+		go.AddComponent<Rigidbody>().useGravity = false;
 		SphereCollider c = go.AddComponent<SphereCollider>();
 		c.isTrigger = true;
 		c.radius = radius;
@@ -77,8 +77,6 @@ public static partial class Scenes
 		crossSkill.groundLayer = 1 << LayerMask.NameToLayer("Ground");
 		crossSkill.fx_cast = Fx("HitFx", cross.transform);
 		crossSkill.fx_hitGround = Fx("HitFx", cross.transform);
-
-		Skill("Skill_Area", 2f, 2f).AddComponent<DamageInArea>().radius = 2f;
 
 		Projectile(Skill("Skill_EyeSlugger", 1f, 3f), 0.5f, true).AddComponent<EyeSluggerProjectile>().damageFx = Fx("HitFx", null);
 

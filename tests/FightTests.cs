@@ -4,67 +4,86 @@ using Xunit;
 public class FightTests : TestScene
 {
 	[Fact]
-	public void InputsReachTheCharacterOverItsRpcsAndShowInItsAnimator()
+	public void ControlsReachTheCharacterOverItsRpcsAndItsAnimatorPlaysTheirStates()
 	{
 		PlayerControl player = StartGame();
-		Animator animator = player.animator;
-		player.DoJump();
-		player.DoRoll();
-		player.DoAttackL();
-		player.DoCharge();
-		Host.Frame();
-		Assert.True(animator.GetBool("IsJump"));
-		Assert.True(animator.GetBool("IsRoll"));
-		Assert.Equal(1, animator.GetInteger("AttackSeq"));
-		Assert.Equal(1, animator.GetInteger("InputAttackType"));
-		Assert.True(animator.GetBool("IsAttackCharge"));
-		player.DoAttackH();
-		player.DoReleaseCharge();
-		player.DoSpecial(0);
-		Host.Frame();
-		Assert.False(animator.GetBool("IsJump"));
-		Assert.Equal(2, animator.GetInteger("InputAttackType"));
-		Assert.False(animator.GetBool("IsAttackCharge"));
-		Assert.True(animator.GetBool("IsSpecial"));
-
-		player.DoSetMp(player, 1f);
-		player.DoSpecial(0);
-		Host.Frame();
-		Assert.False(animator.GetBool("IsSpecial"));
-
-		animator.Play("Base Layer.Run", "MoveAble");
-		player.myTransform.position = Vector3.zero;
-		player.DoMoveInput(1f, 0f);
+		string me = player.name;
+		Vector3 start = player.myTransform.position;
+		Assert.True(In(player, "Base Layer.Idle"));
+		Control(me, "DoMoveInput 1 0");
 		Host.Run(0.5f);
-		Assert.True(player.myTransform.position.x > 1f);
-		Assert.Equal(0f, player.myTransform.position.z, 2);
+		Assert.True(In(player, "Base Layer.Run"));
+		Assert.True(player.myTransform.position.x > start.x + 1f);
+		Assert.Equal(start.z, player.myTransform.position.z, 2);
+		Control(me, "DoMoveInput 0 0");
+		Control(me, "DoJump");
+		Host.Run(0.4f);
+		Assert.True(In(player, "Base Layer.Jump"));
+		Assert.True(player.myTransform.position.y > 1f);
+		Host.Run(1.2f);
+		Assert.True(In(player, "Base Layer.Idle"));
+		Assert.Equal(0f, player.myTransform.position.y, 2);
+
+		Control(me, "DoRoll");
+		Host.Run(0.04f);
+		Assert.True(In(player, "Base Layer.Roll"));
+		Host.Run(0.7f);
+		Control(me, "DoCharge");
+		Host.Run(0.04f);
+		Assert.True(player.animator.GetCurrentAnimatorStateInfo(0).IsTag("Charge"));
+		Control(me, "DoReleaseCharge");
+		Host.Run(0.04f);
+		Assert.True(In(player, "Attack.AttackRelease"));
+		Host.Run(0.7f);
+
+		Control(me, "DoSpecial 0");
+		Host.Run(0.04f);
+		Assert.True(In(player, "Base Layer.Special1"));
+		Assert.Equal(player.MaxMp - 5f, player.Mp);
+		Host.Run(2.5f);
+		Control(me, "DoSpecial 0");
+		Host.Run(0.04f);
+		Assert.False(In(player, "Base Layer.Special1"));
+		Assert.False(Program.Control(("control " + me + " Fly").Split(' ')));
 	}
 
 	[Fact]
-	public void AnAttackStateHitsTheOpponentInReachWithItsDamageAndDownType()
+	public void AttacksHitTheOpponentInReachWithTheirDamageAndKnockDown()
 	{
 		PlayerControl enemy;
 		PlayerControl player = Duel(new Vector3(0, 0, 1), out enemy);
 		float hp = enemy.Hp;
-		player.animator.Play("Base Layer.Punch", "Attack");
-		player.animator.SetFloat("AttackDoDamage", 1f);
-		player.animator.SetFloat("AttackDamage", 1f);
-		player.animator.SetFloat("AttackDoDown", 1f);
-		Host.Run(0.04f);
+		player.DoAttackL();
+		Host.Run(0.4f);
 		Assert.Equal(hp - player.charStat.PunchDamage, enemy.Hp);
-		Assert.Equal(2, enemy.animator.GetInteger("DownType"));
+		Assert.True(In(enemy, "BeHit.Hit1"));
+		Assert.True(OnScreen("Combo0Digit: [1]"));
+		Host.Run(1f);
 
-		player.animator.Play("Base Layer.Kick", "Attack");
-		player.animator.SetFloat("AttackDamage", 2f);
-		Host.Run(0.04f);
-		Assert.Equal(hp - player.charStat.PunchDamage - player.charStat.KickDamage, enemy.Hp, 4);
-		Assert.Equal(3, enemy.animator.GetInteger("DownType"));
+		player.DoAttackL();
+		player.DoAttackL();
+		Host.Run(0.8f);
+		Assert.True(In(player, "Attack.Punch2"));
+		Assert.Equal(hp - 3 * player.charStat.PunchDamage, enemy.Hp, 4);
+		Assert.True(In(enemy, "BeHit.Down"));
+		Host.Run(1.5f);
+
+		enemy.myTransform.position = new Vector3(0, 0, 1);
+		hp = enemy.Hp;
+		player.DoAttackH();
+		Host.Run(0.4f);
+		Assert.Equal(hp - player.charStat.KickDamage, enemy.Hp, 4);
+		Assert.True(In(enemy, "BeHit.Poped"));
+		Host.Run(0.4f);
+		Assert.True(enemy.myTransform.position.y > 2f);
+		Host.Run(3f);
+		Assert.True(In(enemy, "Base Layer.Idle"));
+		Assert.Equal(0f, enemy.myTransform.position.y, 2);
 
 		enemy.myTransform.position = new Vector3(0, 0, 3);
 		hp = enemy.Hp;
-		player.animator.Play("Base Layer.Uppercut", "Attack");
-		player.animator.SetFloat("AttackDamage", 3f);
-		Host.Run(0.04f);
+		player.DoAttackL();
+		Host.Run(0.6f);
 		Assert.Equal(hp, enemy.Hp);
 	}
 
@@ -110,22 +129,32 @@ public class FightTests : TestScene
 	}
 
 	[Fact]
-	public void ADeadPlayerIsReadyToRespawnAfterItsDieStateAndComesBackFull()
+	public void AnEnemysAttacksKillThePlayerWhoExplodesAndWaitsOutTheCountdownUnrevived()
 	{
 		StartTitle();
 		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
-		PlayerControl player = StartGame();
-		GameplayLogic.gamePlayObject.GetComponent<ItemInGameDeadUIControl>().conitnueCount = 30;
-		Host.Run(3.6f);
-		Kill(player, Enemies()[0]);
-		player.animator.Play("Base Layer.Die");
+		PlayerControl enemy;
+		PlayerControl player = Duel(new Vector3(0, 0, 1), out enemy);
+		enemy.SetStat(new CharacterStat { hpLevel = 5, damageLevel = 3 });
+		for (int i = 0; i < 6 && !player.isDie; i++)
+		{
+			player.myTransform.position = Vector3.zero;
+			enemy.DoAttackL();
+			Host.Run(1f);
+		}
+		Assert.True(player.isDie);
+		Assert.True(In(player, "Base Layer.Die"));
+		Assert.True(Find("DeadItems") != null);
 		Host.Run(2.1f);
 		Assert.True(player.isDeadFxSpawn);
 		Assert.Equal(RestZone.staticTransform.position.x, player.myTransform.position.x);
-		Host.Run(5f);
+		Host.Run(3f);
 		Assert.True(player.isReadyToSpawn);
+		Assert.Empty(Host.Logs.FindAll(l => l.StartsWith("Error: Message")));
+		Host.Run(4f);
 		Assert.True(player.isDie);
-		Host.Run(4.1f);
-		Assert.True(player.isDie);
+		Assert.False(Find("ResultUI") != null);
+		Host.Run(1.5f);
+		Assert.True(Find("ResultUI") != null);
 	}
 }

@@ -76,32 +76,33 @@ public class DropTests : TestScene
 		return list;
 	}
 
-	// The drop and the player meet well away from the other drops.
+	// The drop and the player meet on the ground away from the other drops; the player then stands
+	// clear of them.
 	static void PickUp(PlayerControl player, Transform drop)
 	{
-		drop.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		drop.position = new Vector3(0, 80.5f, 0);
-		player.myTransform.position = new Vector3(0, 80, 0);
+		drop.position = new Vector3(10, 0.2f, -10);
+		player.myTransform.position = new Vector3(10, 0, -10);
 		Host.Run(0.06f);
-		player.myTransform.position = new Vector3(0, 50, 0);
+		player.myTransform.position = new Vector3(15, 0, 15);
 	}
 
 	[Fact]
-	public void HitsAndKillsDropPickUpsThatAddGoldHpMpAndScoreAndTheMagnetPullsThemIn()
+	public void HitsAndKillsDropPickUpsThatFallToTheGroundAndAddGoldHpMpAndScoreAndTheMagnetPullsThemIn()
 	{
 		PlayerControl player = StartGame();
 		Host.Run(3.6f);
 		PlayerControl enemy = Enemies()[0];
-		Enemies()[1].myTransform.position = new Vector3(0, 100, 0);
-		player.myTransform.position = new Vector3(0, 50, 0);
+		Enemies()[1].myTransform.position = new Vector3(-60, 0, 0);
+		player.myTransform.position = new Vector3(15, 0, 15);
 		InGameGoldAndScoreManager round = GameplayLogic.gamePlayObject.GetComponent<InGameGoldAndScoreManager>();
 
 		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
 		Assert.Single(Drops("Coin"));
 		Assert.Single(Drops("Health"));
 		Assert.Empty(Drops("Mana"));
+		Host.Run(1.5f);
+		Assert.Equal(0.15f, Drops("Coin")[0].position.y, 2);
 
-		Host.Run(0.4f);
 		enemy.DoDamage(player.photonView, 2f, Vector3.zero, 0);
 		float hp = player.Hp;
 		PickUp(player, Drops("Coin")[0]);
@@ -111,13 +112,12 @@ public class DropTests : TestScene
 		Assert.Equal(hp + 1f, player.Hp);
 		Assert.Empty(Drops("Coin"));
 
-		player.myTransform.position = new Vector3(0, 50, 0);
 		Kill(enemy, player);
 		Assert.Equal("KO + 100\nCOMBO BONUS + 1%", Find("Wording").GetComponent<UILabel>().text);
-		enemy.animator.Play("Base Layer.Die");
-		Host.Run(2.5f);
+		Host.Run(4f);
 		Assert.Equal(2, Drops("Mana").Count);
 		Assert.True(Drops("Coin").Count >= 2);
+		Assert.Equal(0.15f, Drops("Mana")[0].position.y, 2);
 
 		player.DoSetMp(player, 0f);
 		PickUp(player, Drops("Mana")[0]);
@@ -125,7 +125,6 @@ public class DropTests : TestScene
 		Host.Run(1f);
 		Assert.Equal(round.totalGold.ToString("#,##0"), Find("RoundGold").GetComponent<UILabel>().text);
 
-		player.myTransform.position = new Vector3(0, 50, 0);
 		int gold = round.totalGold;
 		player.GetComponent<AutoMagnet>().radius = 3f;
 		Transform coin = PoolManager.Pools["FX"].Spawn(((GameObject)Resources.Load("Coin")).transform, player.myTransform.position + new Vector3(2.5f, 0.5f, 0), Quaternion.identity);
@@ -241,9 +240,7 @@ public class HudTests : TestScene
 
 		Assert.Equal(Color.white, Find("SkillFill").GetComponent<UISprite>().color);
 		player.DoSpecial(0);
-		Host.Frame();
-		player.animator.Play("Base Layer.Special1", "Special1");
-		Host.Run(0.04f);
+		Host.Run(0.06f);
 		Assert.Equal(Color.gray, Find("SkillFill").GetComponent<UISprite>().color);
 		Assert.True(Fill("SkillFill") < 0.1f);
 		Host.Run(5.5f);

@@ -53,7 +53,8 @@ public class HitFeedbackTests : TestScene
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(60f, camera.fieldOfView, 1);
 
-		Special(player, 0f);
+		player.DoSpecial(0);
+		Host.Run(0.06f);
 		Assert.True(Time.timeScale < 0.5f);
 		Assert.True(camera.fieldOfView < 60f);
 		Host.Run(1.5f);

@@ -1,180 +1,170 @@
 using UnityEngine;
 using Xunit;
 
-// Each skill, spawned by its fighter's SpecialFx when the special fires, finds its targets at its
-// cue and deals its damage. The enemy stands where the skill should reach it.
+// Each skill is some fighter's special: the controller plays the special's state, its SpecialFx spawns
+// the skill at the first cue, and the skill finds its targets at its cues and deals its damage. The
+// opponent stands where the skill should reach it.
 public class SkillTests : TestScene
 {
-	PlayerControl player, enemy;
-	float fullHp;
+	PlayerControl caster, target;
+	float fullHp, damage;
 
-	void Cast(string skill, Vector3 enemyAt, float cue = 1f)
+	// The local player (or, with enemyCasts, the first wave's BALTON or ELECKING) casts its special.
+	void Cast(string character, int special, Vector3 enemyAt, int enemyIndex = -1)
 	{
-		player = Duel(enemyAt, out enemy, skill);
-		fullHp = enemy.Hp;
-		Special(player, cue);
-		Assert.Same(player, player.list_specialFx[0].instance.GetComponent<BaseSkill>().myControl);
-	}
-
-	float Damage
-	{
-		get { float b = player.list_specialFx[0].fxObject.GetComponent<BaseSkill>().baseDamage; return b + b * player.charStat.SkillDamageMultiply; }
+		PlayerControl enemy;
+		PlayerControl player = Duel(enemyAt, out enemy, character, Mathf.Max(enemyIndex, 0));
+		caster = enemyIndex < 0 ? player : enemy;
+		target = enemyIndex < 0 ? enemy : player;
+		fullHp = target.Hp;
+		BaseSkill skill = caster.list_specialFx[special].fxObject.GetComponent<BaseSkill>();
+		damage = skill.baseDamage + skill.baseDamage * caster.charStat.SkillDamageMultiply;
+		caster.DoSpecial(special);
+		Cue(caster, 1f);
+		Assert.Same(caster, caster.list_specialFx[special].instance.GetComponent<BaseSkill>().myControl);
 	}
 
 	[Fact]
 	public void ExplosionArmorsTheCasterAndHitsThoseWithinItsRadius()
 	{
-		Cast("Skill_Explode", new Vector3(0, 0, 2.5f));
-		Assert.Equal(3, player.armor.armorValue);
-		player.animator.SetFloat("SpecialDoDamage", 2f);
-		Host.Run(0.04f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
-		Assert.Equal(0, player.armor.armorValue);
+		Cast("EVBELIO", 0, new Vector3(0, 0, 2.5f));
+		Assert.Equal(3, caster.armor.armorValue);
+		Cue(caster, 2f);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
+		Assert.Equal(0, caster.armor.armorValue);
 
-		Cast("Skill_Explode", new Vector3(0, 0, 3.5f));
-		player.animator.SetFloat("SpecialDoDamage", 2f);
-		Host.Run(0.04f);
-		Assert.Equal(fullHp, enemy.Hp);
+		Cast("EVBELIO", 0, new Vector3(0, 0, 3.5f));
+		Cue(caster, 2f);
+		Assert.Equal(fullHp, target.Hp);
 	}
 
 	[Fact]
-	public void GuillotineThrowsTwoProjectilesAtItsCues()
+	public void GuillotineThrowsAProjectileAtEachOfItsCuesThatPopsWhomItHits()
 	{
-		Cast("Skill_Guilotine", new Vector3(1, 0, 3));
-		Host.Run(0.5f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
-		player.animator.SetFloat("SpecialDoDamage", 2f);
-		Host.Run(0.5f);
-		Assert.Equal(fullHp - 2 * Damage, enemy.Hp, 4);
+		Cast("SEVEN", 0, new Vector3(1, 0, 3));
+		Host.Run(0.3f);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
+		Assert.True(In(target, "BeHit.Poped"));
+		Cue(caster, 2f);
+		Assert.Equal(2, Object.FindObjectsOfType<GuilotineProjectile>().Length);
 	}
 
 	[Fact]
 	public void BeamsHitTheFirstPlayerAlongThemAtTheirInterval()
 	{
-		Cast("Skill_Beam", new Vector3(0, 0, 4));
+		Cast("ACE", 0, new Vector3(0, 0, 4));
 		Host.Run(0.5f);
-		Assert.True(enemy.Hp <= fullHp - 2 * Damage + 0.01f);
+		Assert.True(target.Hp <= fullHp - 2 * damage + 0.01f);
 
-		Cast("Skill_BeamAttack", new Vector3(3, 0, 0));
+		Cast("EVBELIO", 1, new Vector3(3, 0, 0));
 		Host.Run(0.3f);
-		Assert.Equal(1f, player.myTransform.forward.x, 2);
-		Assert.True(enemy.Hp < fullHp);
+		Assert.Equal(1f, caster.myTransform.forward.x, 2);
+		Assert.True(target.Hp < fullHp);
 
-		Cast("Skill_BeamParticle", new Vector3(0, 0, 4));
+		Cast("ACE", 1, new Vector3(0, 0, 4));
+		Assert.Equal(4f - 1.5f, caster.list_specialFx[1].instance.transform.Find("BeamHit").localPosition.z, 1);
 		Host.Run(0.3f);
-		Assert.True(enemy.Hp < fullHp);
-		Assert.Equal(4f - 1.5f, player.list_specialFx[0].instance.transform.Find("BeamHit").localPosition.z, 1);
+		Assert.True(target.Hp < fullHp);
 
-		Cast("Skill_BeamParticle", new Vector3(0, 0, 12));
+		Cast("ACE", 1, new Vector3(0, 0, 12));
 		Host.Run(0.3f);
-		Assert.Equal(fullHp, enemy.Hp);
+		Assert.Equal(fullHp, target.Hp);
 	}
 
 	[Fact]
 	public void BeamCastFiresBulletsThatReportTheirHits()
 	{
-		Cast("Skill_BeamCast", new Vector3(0, 0, 3));
+		Cast("ACE", 2, new Vector3(0, 0, 3));
 		Host.Run(1.5f);
-		Assert.Equal(fullHp - 3 * Damage, enemy.Hp, 4);
+		Assert.Equal(fullHp - 3 * damage, target.Hp, 4);
 	}
 
 	[Fact]
 	public void CrossHoversOverTheEnemyFallsAtItsCueAndPinsIt()
 	{
-		Cast("Skill_Cross", new Vector3(0, 0, 3));
-		Assert.Equal(5f, player.list_specialFx[0].instance.transform.position.y, 2);
-		player.animator.SetFloat("SpecialDoDamage", 2f);
+		Cast("EVBELIO", 2, new Vector3(0, 0, 3));
+		Assert.Equal(5f, caster.list_specialFx[2].instance.transform.position.y, 2);
+		Cue(caster, 2f);
 		Host.Run(0.8f);
-		Assert.True(enemy.animator.GetBool("IsCrossCatch"));
+		Assert.True(In(target, "Base Layer.CrossCatched"));
 		Host.Run(2.5f);
-		Assert.False(enemy.animator.GetBool("IsCrossCatch"));
-	}
-
-	[Fact]
-	public void AreaDamageHitsTheOtherTeamAroundIt()
-	{
-		Cast("Skill_Area", new Vector3(0, 0, 1.5f));
-		Host.Frame();
-		player.list_specialFx[0].instance.SendMessage("OnDamageInArea");
-		Host.Frame();
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
-		Assert.Contains(enemy.animator.GetInteger("DownType"), new[] { 1, 2 });
+		Assert.False(target.animator.GetBool("IsCrossCatch"));
 	}
 
 	[Fact]
 	public void EyeSluggerTakesOffThenHomesOnTheNearestEnemy()
 	{
-		Cast("Skill_EyeSlugger", new Vector3(3, 0, 0));
+		Cast("SEVEN", 1, new Vector3(3, 0, 0));
 		Host.Frame();
-		Assert.False(player.transform.Find("Hand").gameObject.activeSelf);
+		Assert.False(caster.transform.Find("Hand").gameObject.activeSelf);
 		Host.Run(2f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
 		Host.Run(1.2f);
-		Assert.True(player.transform.Find("Hand").gameObject.activeSelf);
+		Assert.True(caster.transform.Find("Hand").gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void FatherCatchGrabsTheNearestThenThrowsIt()
 	{
-		player = Duel(new Vector3(0, 0, 1.5f), out enemy, "Skill_FatherCatch");
-		player.animator.SetFloat("TryCatching", 1f);
-		Special(player, 1f);
+		Cast("EVBELIO", 0, new Vector3(0, 0, 1.5f), 0);
 		Host.Frame();
-		Assert.True(enemy.animator.GetBool("IsCatchedByFather"));
-		Assert.True(player.animator.GetBool("IsFatherCatchSuccess"));
-		player.animator.SetFloat("AttackForceZ", 6f);
-		player.animator.SetFloat("SpecialDoDamage", 2f);
-		Host.Run(0.04f);
-		Assert.False(enemy.animator.GetBool("IsCatchedByFather"));
-		Assert.Equal(6f, enemy.rigidbody.velocity.z, 2);
+		Assert.True(In(target, "Base Layer.FatherCatched"));
+		Assert.True(caster.animator.GetBool("IsFatherCatchSuccess"));
+		Cue(caster, 2f);
+		Assert.False(target.animator.GetBool("IsCatchedByFather"));
+		Vector3 thrown = target.rigidbody.velocity;
+		Assert.Equal(6f, Vector3.Dot(thrown, caster.myTransform.forward), 1);
+		Host.Run(2f);
+		Assert.Equal(0f, target.myTransform.position.y, 2);
 	}
 
 	[Fact]
 	public void ChargeHitsEachEnemyItMeetsOnce()
 	{
-		Cast("Skill_Charge", new Vector3(0, 0, 3));
+		Cast("SEVEN", 2, new Vector3(0, 0, 3));
 		Host.Run(0.1f);
-		enemy.myTransform.position = new Vector3(0, 0, 0.8f);
+		target.myTransform.position = new Vector3(0, 0, 0.8f);
 		Host.Run(0.1f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
 		Host.Run(0.2f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
-		Assert.Equal(1f, player.animator.GetFloat("Speed"), 2);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
+		Assert.Equal(1f, caster.animator.GetFloat("Speed"), 2);
 	}
 
 	[Fact]
-	public void LightningBallAndFireBallExplodeOnTheFirstTheyTouch()
+	public void LightningBallAndFireBallExplodeOnTheFirstTheyTouchAndHitAroundThem()
 	{
-		Cast("Skill_Lightning", new Vector3(0, 0, 2));
+		Cast("SEVEN", 3, new Vector3(0, 0, 2));
 		Host.Run(1f);
-		Assert.Equal(fullHp - Damage, enemy.Hp, 4);
+		Assert.Equal(fullHp - damage, target.Hp, 4);
+		Assert.True(In(target, "BeHit.Down"));
 
-		Cast("Skill_FireBall", new Vector3(0, 0, 2));
+		Cast("ACE", 3, new Vector3(0, 0, 2));
 		Host.Frame();
-		Assert.Equal(2, player.armor.armorValue);
-		player.animator.SetFloat("SpecialDoDamage", 2f);
-		Host.Run(0.5f);
-		Assert.Equal(fullHp, enemy.Hp);
-		player.animator.SetFloat("SpecialDoDamage", 3f);
+		Assert.Equal(2, caster.armor.armorValue);
+		Cue(caster, 2f);
+		Host.Run(0.2f);
+		Assert.Equal(fullHp, target.Hp);
+		Cue(caster, 3f);
 		Host.Run(1f);
-		Assert.Equal(0, player.armor.armorValue);
-		Assert.True(enemy.Hp < fullHp);
+		Assert.Equal(0, caster.armor.armorValue);
+		Assert.True(target.Hp < fullHp);
 	}
 
 	[Fact]
 	public void RingPrisonTrapsTheEnemyInFrontUntilItEnds()
 	{
-		Cast("Skill_RingPrison", new Vector3(0, 0, 3));
-		player.animator.SetFloat("SpecialDoDamage", 2f);
+		Cast("EVBELIO", 1, new Vector3(0, 0, 3), 0);
+		Cue(caster, 2f);
 		Host.Run(0.1f);
-		Assert.True(enemy.animator.GetBool("IsRingPrison"));
+		Assert.True(In(target, "Base Layer.RingCatched"));
 		Host.Run(2.2f);
-		Assert.False(enemy.animator.GetBool("IsRingPrison"));
+		Assert.False(target.animator.GetBool("IsRingPrison"));
 
-		Cast("Skill_RingProjectile", new Vector3(0, 0, 3));
+		Cast("EVBELIO", 0, new Vector3(0, 0, 3), 1);
 		Host.Run(0.5f);
-		Assert.True(enemy.animator.GetBool("IsRingPrison"));
-		Assert.False(player.list_specialFx[0].instance != null);
+		Assert.True(target.animator.GetBool("IsRingPrison"));
+		Assert.False(caster.list_specialFx[0].instance != null);
 	}
 
 	[Fact]

@@ -58,30 +58,36 @@ public abstract class TestScene : IDisposable
 		by.DoDamage(target.photonView, 1000f, Vector3.zero, 0);
 	}
 
-	// The local player at the origin facing +z, and the first enemy of the first wave at `at`, sturdier
-	// than it was born; the other enemy is put out of the way.
-	protected PlayerControl Duel(Vector3 at, out PlayerControl enemy, string skill = null)
+	// The local player (the character named) at the origin facing +z, and an enemy of the first wave
+	// (BALTON, or ELECKING for index 1) at `at` facing it, sturdier than it was born; the other enemy
+	// is put off the ground, out of the way.
+	protected PlayerControl Duel(Vector3 at, out PlayerControl enemy, string character = "EVBELIO", int enemyIndex = 0)
 	{
-		PlayerControl player = StartGame();
-		if (skill != null) player.list_specialFx[0].fxObject = (GameObject)Resources.Load(skill);
+		PlayerControl player = StartGame(character);
 		Host.Run(3.6f);
 		PlayerControl[] wave = Enemies();
-		enemy = wave[0];
-		wave[1].myTransform.position = new Vector3(0, 100, 0);
+		enemy = wave[enemyIndex];
+		wave[1 - enemyIndex].myTransform.position = new Vector3(-60, 0, 0);
 		enemy.SetStat(new CharacterStat { hpLevel = 5, damageLevel = 1 });
 		player.myTransform.position = Vector3.zero;
 		player.myTransform.rotation = Quaternion.identity;
 		enemy.myTransform.position = at;
+		enemy.myTransform.LookAt(Vector3.zero);
 		return player;
 	}
 
-	// The animator's part of a special: the Special1 state with its damage cue.
-	protected static void Special(PlayerControl player, float cue)
+	// Runs until the fighter's special reaches the cue (the controller's SpecialDoDamage curve), and
+	// a few frames more for the skill to wake and see it.
+	protected static void Cue(PlayerControl fighter, float cue)
 	{
-		player.animator.Play("Base Layer.Special1", "Special1");
-		player.animator.SetFloat("SpecialDoDamage", cue);
+		for (int i = 0; i < 500 && fighter.animator.GetFloat("SpecialDoDamage") < cue; i++) Host.Frame();
 		Host.Run(0.06f);
 	}
+
+	protected static bool In(PlayerControl fighter, string state) { return fighter.animator.GetCurrentAnimatorStateInfo(0).IsName(state); }
+
+	// The fighters' controls, as the host hands them.
+	protected static void Control(string fighter, string input) { Assert.True(Program.Control(("control " + fighter + " " + input).Split(' '))); }
 
 	protected static PlayerControl[] Enemies()
 	{

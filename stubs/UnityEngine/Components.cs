@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's built-in components (UnityEngine, Unity 4 API): rigidbodies,
-// sphere and box colliders with plain physics queries and trigger events, renderers, materials,
-// textures, cameras, audio sources, particle emitters and a plain animator. Nothing is drawn or
-// played; the state is kept for the scripts to read.
+// Stand-in for the Unity engine's built-in components (UnityEngine, Unity 4 API): rigidbodies that
+// fall and rest on the static colliders, sphere and box colliders with plain physics queries and
+// trigger events, renderers, materials, textures, cameras, audio sources, particle emitters and a
+// plain animator that plays the controller set on it. Nothing is drawn or played; the state is kept
+// for the scripts to read.
 using System;
 using System.Collections.Generic;
 
@@ -40,6 +41,7 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			if (isKinematic) return;
+			if (useGravity) velocity += Physics.gravity * dt;
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 1e-5f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
@@ -116,6 +118,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly HashSet<long> ignored = new HashSet<long>();
 		static readonly HashSet<long> touching = new HashSet<long>();
 
@@ -225,6 +228,13 @@ namespace UnityEngine
 				if (rb != null && rb.gameObject.activeInHierarchy) rb.Step(dt);
 			}
 			List<Collider> cols = Colliders(-1);
+			foreach (Collider body in cols)
+			{
+				Rigidbody rb = body.attachedRigidbody;
+				if (body.isTrigger || rb == null || rb.isKinematic) continue;
+				foreach (Collider ground in cols)
+					if (!ground.isTrigger && ground.attachedRigidbody == null && !ignored.Contains(Key(body, ground))) Rest(rb, body, ground, dt);
+			}
 			HashSet<long> now = new HashSet<long>();
 			List<KeyValuePair<Collider, Collider>> pairs = new List<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < cols.Count; i++)
@@ -251,6 +261,33 @@ namespace UnityEngine
 			touching.UnionWith(now);
 		}
 
+		// A body that sinks into a static collider is set back on its surface: its velocity into it is
+		// zeroed and its sliding slows by friction (as much as gravity's pull).
+		static void Rest(Rigidbody rb, Collider body, Collider ground, float dt)
+		{
+			Vector3 c = body.WorldCenter, p = ground.ClosestPoint(c), n = Vector3.zero;
+			float depth;
+			if (body.IsSphere && p != c)
+			{
+				n = (c - p).normalized;
+				depth = body.HalfSize.x - (c - p).magnitude;
+			}
+			else
+			{
+				Vector3 d = c - ground.WorldCenter, h = body.HalfSize + ground.HalfSize;
+				int axis = 0;
+				for (int i = 1; i < 3; i++) if (h[i] - Mathf.Abs(d[i]) < h[axis] - Mathf.Abs(d[axis])) axis = i;
+				n[axis] = d[axis] < 0 ? -1f : 1f;
+				depth = h[axis] - Mathf.Abs(d[axis]);
+			}
+			if (depth < 0) return;
+			rb.transform.position += n * depth;
+			float into = Vector3.Dot(rb.velocity, n);
+			if (into < 0) rb.velocity -= n * into;
+			Vector3 slide = rb.velocity - n * Vector3.Dot(rb.velocity, n);
+			rb.velocity -= Vector3.ClampMagnitude(slide, gravity.magnitude * dt);
+		}
+
 		static bool Overlap(Collider a, Collider b)
 		{
 			if (a.IsSphere) return (b.ClosestPoint(a.WorldCenter) - a.WorldCenter).magnitude <= a.HalfSize.x;
@@ -271,7 +308,7 @@ namespace UnityEngine
 			b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
 		}
 
-		internal static void Reset() { ignored.Clear(); touching.Clear(); }
+		internal static void Reset() { ignored.Clear(); touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 	}
 
 	public class Texture : Object
@@ -390,11 +427,72 @@ namespace UnityEngine
 		public bool IsTag(string tag) { return stateTag == tag; }
 	}
 
-	// No controller: the current state is the one last played, with its tag; parameters are kept.
+	// Stand-in only, not Unity API: what an animator controller asset holds, as the host builds it.
+	// States have a full name, a tag, a length, looping or not, and curves that give float parameters
+	// their value over the state's normalized time; transitions go from a state, or from any other
+	// state, when their condition on the parameters holds and, if they have one, after their exit time.
+	public class RuntimeAnimatorController : Object
+	{
+		public sealed class State
+		{
+			public string fullName, tag;
+			public float length;
+			public bool loop;
+			public readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+		}
+
+		sealed class Transition
+		{
+			public State from, to;
+			public float exitTime;
+			public Func<Animator, bool> when;
+		}
+
+		public State defaultState;
+		readonly List<Transition> transitions = new List<Transition>();
+		internal readonly List<string> curveParameters = new List<string>();
+
+		public State AddState(string fullName, string tag, float length, bool loop)
+		{
+			State state = new State { fullName = fullName, tag = tag, length = length, loop = loop };
+			if (defaultState == null) defaultState = state;
+			return state;
+		}
+
+		public void AddCurve(State state, string parameter, AnimationCurve curve)
+		{
+			state.curves[parameter] = curve;
+			if (!curveParameters.Contains(parameter)) curveParameters.Add(parameter);
+		}
+
+		// from null: from any state but the target. exitTime below 0: at any time.
+		public void AddTransition(State from, State to, float exitTime, Func<Animator, bool> when)
+		{
+			transitions.Add(new Transition { from = from, to = to, exitTime = exitTime, when = when });
+		}
+
+		// Transitions from any state come first, then the current state's, each in the order added.
+		internal State Next(Animator animator, State current, float normalizedTime)
+		{
+			foreach (bool fromAny in new[] { true, false })
+				foreach (Transition t in transitions)
+				{
+					if (fromAny ? t.from != null || t.to == current : t.from != current) continue;
+					if (normalizedTime >= t.exitTime && (t.when == null || t.when(animator))) return t.to;
+				}
+			return null;
+		}
+	}
+
+	// Plays the controller set on it: it starts in the default state and each frame takes the first
+	// transition that holds, entering its state at normalized time 0, or advances; parameters are kept,
+	// and the current state's curves write their float parameters.
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		AnimatorStateInfo state;
+		RuntimeAnimatorController.State current;
+		public RuntimeAnimatorController runtimeAnimatorController;
 		public Vector3 deltaPosition;
 
 		public static int StringToHash(string name)
@@ -408,15 +506,29 @@ namespace UnityEngine
 			}
 		}
 
-		public void Play(string stateName) { Play(stateName, string.Empty); }
-		public void Play(string stateName, string tag)
+		void Enter(RuntimeAnimatorController.State next)
 		{
-			state = new AnimatorStateInfo { fullName = stateName, stateTag = tag, nameHash = StringToHash(stateName), length = 1f };
+			current = next;
+			state = new AnimatorStateInfo { fullName = next.fullName, stateTag = next.tag, nameHash = StringToHash(next.fullName), length = next.length };
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 		public void ForceStateNormalizedTime(float normalizedTime) { state.normalizedTime = normalizedTime; }
-		internal void Advance(float dt) { if (state.length > 0) state.normalizedTime += dt / state.length; }
+
+		internal void Advance(float dt)
+		{
+			RuntimeAnimatorController controller = runtimeAnimatorController;
+			if (controller == null) return;
+			RuntimeAnimatorController.State next = current == null ? controller.defaultState : controller.Next(this, current, state.normalizedTime);
+			if (next != null) Enter(next);
+			else state.normalizedTime += dt / state.length;
+			float t = current.loop ? state.normalizedTime % 1f : state.normalizedTime;
+			foreach (string parameter in controller.curveParameters)
+			{
+				AnimationCurve curve;
+				SetFloat(parameter, current.curves.TryGetValue(parameter, out curve) ? curve.Evaluate(t) : 0f);
+			}
+		}
 
 		T Get<T>(string name) { object v; return parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
 		public float GetFloat(string name) { return Get<float>(name); }
