@@ -13,7 +13,7 @@ public class GameplayLogic : MonoBehaviour
 
 	void Awake()
 	{
-		if (!PhotonNetwork.connected || PhotonNetwork.room == null)
+		if(!PhotonNetwork.connected || PhotonNetwork.room == null)
 		{
 			Debug.LogWarning("WORNING:: reload start scene");
 			Application.LoadLevel("1_BeginScene");
