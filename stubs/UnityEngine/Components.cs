@@ -308,7 +308,7 @@ namespace UnityEngine
 			b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
 		}
 
-		internal static void Reset() { ignored.Clear(); touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+		internal static void Reset() { ignored.Clear(); touching.Clear(); }
 	}
 
 	public class Texture : Object
@@ -448,7 +448,7 @@ namespace UnityEngine
 			public Func<Animator, bool> when;
 		}
 
-		public State defaultState;
+		internal State defaultState;
 		readonly List<Transition> transitions = new List<Transition>();
 		internal readonly List<string> curveParameters = new List<string>();
 
