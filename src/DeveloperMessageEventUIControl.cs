@@ -78,14 +78,15 @@ public class DeveloperMessageEventUIControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gold is added only when this run showed a new message with a positive eventValue, so seen or
-	/// failed messages never pay out.
+	/// Gold is added only when this run showed a new message with a positive eventValue, and only
+	/// once, so seen or failed messages and a second OK never pay out.
 	/// </summary>
 	void OnDeveloperMessageDone()
 	{
 		if(isNewMessage && MonoSingleton<DeveloperMessageEvent>.instance.eventValue>0)
 		{
 			MonoSingleton<DataManager>.instance.goldAndDiamon.AddMoney(MonoSingleton<DeveloperMessageEvent>.instance.eventValue,MoneyType.GOLD);
+			isNewMessage = false;
 		}
 		SendMessage("OnTriggerMessage","OnDeveloperMessageDone");
 	}	

@@ -18,7 +18,7 @@ public class Receiver : MonoBehaviour
 public class DeveloperMessageTests : TestScene
 {
 	[Fact]
-	public void MessageIsShownOncePerIdAndPaysOnceBadJsonOrNoServerEndsUnpaid()
+	public void MessageIsShownOncePerIdAndPaysOnceHoweverOftenOkIsTappedBadJsonOrNoServerEndsUnpaid()
 	{
 		string defaultUrl = Scenes.messageUrl;
 		using (LocalServer server = new LocalServer())
@@ -31,7 +31,9 @@ public class DeveloperMessageTests : TestScene
 				Host.Frame();
 				Assert.True(OnScreen("Message: Fifty gold for you"));
 				Assert.True(DataManager.instance.developerMessageInventory.HaveMessage("7"));
-				Send("DeveloperMessage", "OnDeveloperMessageDone");
+				Tap("MessageOK");
+				Host.Run(0.1f);
+				Tap("MessageOK");
 				Assert.Equal(1050, DataManager.instance.goldAndDiamon.gold);
 				Host.Run(0.4f);
 				Assert.False(Find("DeveloperMessage") != null);
