@@ -62,7 +62,8 @@ public static partial class Scenes
 		pc.list_specialFx = new SpecialFx[skills.Length];
 		for (int i = 0; i < skills.Length; i++)
 		{
-			pc.list_specialFx[i] = Fx(skills[i], go.transform);
+			// The charge's trigger must run with its caster, so it spawns as the caster's child.
+			pc.list_specialFx[i] = Fx(skills[i], go.transform, skills[i] == "Skill_Charge");
 			pc.list_specialFx[i].localOffset = new Vector3(0, 0.5f, 0);
 		}
 		return pc;
@@ -162,6 +163,14 @@ public static partial class Scenes
 		cameraObject.AddComponent<CamInHand>().swayDamage = 0.05f;
 
 		Ground(Obj("Ground"), 40);
+		// Walls at the arena's edges keep the fighters on it.
+		for (int i = 0; i < 4; i++)
+		{
+			BoxCollider wall = Obj("Wall" + i).AddComponent<BoxCollider>();
+			float side = i % 2 == 0 ? 20.5f : -20.5f;
+			wall.transform.position = i < 2 ? new Vector3(side, 5, 0) : new Vector3(0, 5, side);
+			wall.size = i < 2 ? new Vector3(1, 10, 42) : new Vector3(42, 10, 1);
+		}
 		GameObject rest = Obj("RestZone");
 		rest.AddComponent<RestZone>().transform.position = new Vector3(100, 0, 100);
 		Ground(rest, 10);
@@ -276,7 +285,10 @@ public static partial class Scenes
 		main.AddComponent<SolmezaCameraControl>().mainCameraTransform = rig.transform;
 
 		ResultMananger result = main.AddComponent<ResultMananger>();
+		// The result stand is off the arena, on a floor of its own, as the rest zone is.
 		result.resultArea = Obj("ResultArea", null, false);
+		result.resultArea.transform.position = new Vector3(-100, 0, 100);
+		Ground(result.resultArea, 10);
 		result.resultUI = Obj("ResultUI", root, false);
 		Label("ResultText", result.resultUI, "GAME OVER");
 		Button("ToTitle", result.resultUI, "BACK TO TITLE", main, "OnToTitle");

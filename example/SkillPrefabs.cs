@@ -61,7 +61,7 @@ public static partial class Scenes
 		particles.beamEmitter = Obj("BeamParticles", particleBeam).AddComponent<ParticleEmitter>();
 
 		GameObject shot = Projectile(Effect("BeamShot", 2f), 0.3f, false);
-		shot.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+		shot.AddComponent<ConstantForce>().relativeForce = new Vector3(0, 0, 30);
 		DestroyIfHit shotHit = shot.AddComponent<DestroyIfHit>();
 		shotHit.message = "OnHit";
 		shotHit.ignoreTag = "Untagged";
@@ -82,7 +82,7 @@ public static partial class Scenes
 
 		Skill("Skill_FatherCatch", 2f, 3f).AddComponent<FatherCatch>().radius = 2f;
 
-		GameObject charge = Projectile(Skill("Skill_Charge", 2f, 2f), 1f, false);
+		GameObject charge = Projectile(Skill("Skill_Charge", 2f, 4f), 1f, false);
 		GomoraCharge gomora = charge.AddComponent<GomoraCharge>();
 		gomora.fx_Charge = Fx("HitFx", charge.transform);
 		gomora.fx_ChargeHit = Fx("HitFx", charge.transform);

@@ -49,8 +49,8 @@ public class GomoraCharge : MonoBehaviour {
 			return;
 		}
 		
-		// Forward z and x are passed as the two move inputs.
-		Vector2 dir = new Vector2(myControl.transform.forward.z,myControl.transform.forward.x);
+		// Forward x and z are passed as the two move inputs, so the caster runs where it faces.
+		Vector2 dir = new Vector2(myControl.transform.forward.x,myControl.transform.forward.z);
 		myControl.DoMoveInput(dir.x,dir.y);
 		
 	}

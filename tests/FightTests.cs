@@ -44,6 +44,11 @@ public class FightTests : TestScene
 		Control(me, "DoSpecial 0");
 		Host.Run(0.04f);
 		Assert.False(In(player, "Base Layer.Special1"));
+		Host.Run(2f);
+		Control(me, "DoMoveInput 1 0");
+		Host.Run(8f);
+		Assert.True(player.myTransform.position.x < 20f);
+		Assert.Equal(0f, player.myTransform.position.y, 2);
 		Assert.False(Program.Control(("control " + me + " Fly").Split(' ')));
 	}
 

@@ -48,13 +48,16 @@ public class GameplaySessionTests : TestScene
 		int score = round.totalScore;
 		DataManager.instance.isConnectedFB = true;
 		Assert.Equal(4 * 100 + (1 + 2) * 2 + 2000 + 3000, score);
-		Kill(player, third[0]);
+		third[0].DoDamage(player.photonView, 1000f, Vector3.zero, 1);
 		Assert.False(GameplayLogic.isGamePlaying);
 		Assert.True(Find("ResultUI") != null);
+		Assert.True(Vector3.Distance(player.myTransform.position, third[0].myTransform.position) > 50f);
 		Assert.False(Find("HUD") != null);
 		Assert.Equal(score, DataManager.instance.highScore);
 		Assert.Equal(round.totalGold, DataManager.instance.goldAndDiamon.gold);
 		Host.Run(0.2f);
+		Assert.Equal(0f, player.myTransform.position.y, 2);
+		Assert.True(Time.timeScale < 1f);
 		Assert.Equal(score, FB.Scores[FB.Me.id]);
 		ILeaderboard board = Social.CreateLeaderboard();
 		board.id = "wave";
@@ -64,6 +67,7 @@ public class GameplaySessionTests : TestScene
 		Tap("ToTitle");
 		Host.Frame();
 		Assert.Equal("2_Title", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
 	}
 }
 

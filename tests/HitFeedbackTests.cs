@@ -59,6 +59,12 @@ public class HitFeedbackTests : TestScene
 		Assert.True(camera.fieldOfView < 60f);
 		Host.Run(1.5f);
 		Assert.Equal(1f, Time.timeScale);
+
+		// Two hard hits in one moment: the second's slow motion replaces the first's.
+		enemy.DoDamage(player.photonView, 0.1f, Vector3.zero, 1);
+		enemy.DoDamage(player.photonView, 0.1f, Vector3.zero, 1);
+		Host.Run(0.06f);
+		Assert.True(Time.timeScale < 1f);
 	}
 
 	[Fact]

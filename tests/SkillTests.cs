@@ -74,7 +74,7 @@ public class SkillTests : TestScene
 	[Fact]
 	public void BeamCastFiresBulletsThatReportTheirHits()
 	{
-		Cast("ACE", 2, new Vector3(0, 0, 3));
+		Cast("ACE", 2, new Vector3(-3, 0, 0));
 		Host.Run(1.5f);
 		Assert.Equal(fullHp - 3 * damage, target.Hp, 4);
 	}
@@ -119,16 +119,14 @@ public class SkillTests : TestScene
 	}
 
 	[Fact]
-	public void ChargeHitsEachEnemyItMeetsOnce()
+	public void ChargeRunsTheCasterAtTheEnemyAndHitsEachItMeetsOnce()
 	{
-		Cast("SEVEN", 2, new Vector3(0, 0, 3));
-		Host.Run(0.1f);
-		target.myTransform.position = new Vector3(0, 0, 0.8f);
-		Host.Run(0.1f);
+		Cast("SEVEN", 2, new Vector3(-4, 0, 0));
+		Host.Run(2.5f);
+		Assert.True(caster.myTransform.position.x < -1f);
 		Assert.Equal(fullHp - damage, target.Hp, 4);
-		Host.Run(0.2f);
+		Host.Run(1f);
 		Assert.Equal(fullHp - damage, target.Hp, 4);
-		Assert.Equal(1f, caster.animator.GetFloat("Speed"), 2);
 	}
 
 	[Fact]

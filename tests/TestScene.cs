@@ -58,7 +58,7 @@ public abstract class TestScene : IDisposable
 		by.DoDamage(target.photonView, 1000f, Vector3.zero, 0);
 	}
 
-	// The local player (the character named) at the origin facing +z, and an enemy of the first wave
+	// The local player (the character named) at the origin facing it, and an enemy of the first wave
 	// (BALTON, or ELECKING for index 1) at `at` facing it, sturdier than it was born; the other enemy
 	// is put off the ground, out of the way.
 	protected PlayerControl Duel(Vector3 at, out PlayerControl enemy, string character = "EVBELIO", int enemyIndex = 0)
@@ -70,8 +70,8 @@ public abstract class TestScene : IDisposable
 		wave[1 - enemyIndex].myTransform.position = new Vector3(-60, 0, 0);
 		enemy.SetStat(new CharacterStat { hpLevel = 5, damageLevel = 1 });
 		player.myTransform.position = Vector3.zero;
-		player.myTransform.rotation = Quaternion.identity;
 		enemy.myTransform.position = at;
+		player.myTransform.LookAt(at);
 		enemy.myTransform.LookAt(Vector3.zero);
 		return player;
 	}

@@ -163,7 +163,7 @@ public class GoTween : AbstractGoTween
 	readonly float duration;
 	readonly bool isFrom;
 	float elapsed;
-	bool prepared;
+	bool prepared, completing;
 
 	internal GoTween(object target, float duration, GoTweenConfig config, bool isFrom)
 	{
@@ -210,6 +210,7 @@ public class GoTween : AbstractGoTween
 	internal void Advance(float dt)
 	{
 		if (state != GoTweenState.Running) return;
+		if (completing) { End(); return; }
 		elapsed += dt;
 		float active = elapsed - config.delay;
 		if (active < 0f) return;
@@ -221,10 +222,21 @@ public class GoTween : AbstractGoTween
 		Sample(reverse ? duration - cycleTime : cycleTime);
 	}
 
-	void Finish()
+	void SampleEnd()
 	{
 		int cycles = Mathf.Max(1, config.iterations);
 		Sample(config.loopType == GoLoopType.PingPong && cycles % 2 == 0 ? 0f : duration);
+	}
+
+	void Finish()
+	{
+		SampleEnd();
+		End();
+	}
+
+	void End()
+	{
+		completing = false;
 		state = GoTweenState.Complete;
 		if (onComplete != null) onComplete(this);
 		if (autoRemoveOnComplete) { state = GoTweenState.Destroyed; Go.Remove(this); }
@@ -235,15 +247,19 @@ public class GoTween : AbstractGoTween
 	{
 		if (state == GoTweenState.Destroyed) return;
 		if (prepared) Sample(0f);
+		completing = false;
 		elapsed = skipDelay ? config.delay : 0f;
 		state = GoTweenState.Running;
 		Go.Add(this);
 	}
+	// The end values are set at once; the tween ends (state, handler, removal) on its next update.
 	public override void complete()
 	{
 		if (state == GoTweenState.Destroyed) return;
 		if (!prepared) Prepare();
-		Finish();
+		SampleEnd();
+		completing = true;
+		play();
 	}
 	public override void destroy() { state = GoTweenState.Destroyed; Go.Remove(this); }
 }

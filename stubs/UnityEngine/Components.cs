@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components (UnityEngine, Unity 4 API): rigidbodies that
-// fall and rest on the static colliders, sphere and box colliders with plain physics queries and
-// trigger events, renderers, materials, textures, cameras, audio sources, particle emitters and a
+// fall, are pushed by a constant force and rest on the static colliders, sphere and box colliders
+// with plain physics queries and trigger events, renderers, materials, textures, cameras, audio sources, particle emitters and a
 // plain animator that plays the controller set on it. Nothing is drawn or played; the state is kept
 // for the scripts to read.
 using System;
@@ -13,7 +13,9 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity, centerOfMass;
+		// A body's motion is not part of its asset: an instance starts at rest.
+		[NonSerialized] public Vector3 velocity, angularVelocity;
+		public Vector3 centerOfMass;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public float mass = 1f;
@@ -42,10 +44,18 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
+			ConstantForce push = GetComponent<ConstantForce>();
+			if (push != null && push.enabled) velocity += transform.rotation * push.relativeForce / mass * dt;
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 1e-5f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
 		}
+	}
+
+	// Pushes its body each physics step, along the body's own axes.
+	public class ConstantForce : Behaviour
+	{
+		public Vector3 relativeForce;
 	}
 
 	public class Collider : Component
