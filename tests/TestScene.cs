@@ -58,9 +58,9 @@ public abstract class TestScene : IDisposable
 		by.DoDamage(target.photonView, 1000f, Vector3.zero, 0);
 	}
 
-	// The local player (the character named) at the origin facing it, and an enemy of the first wave
-	// (BALTON, or ELECKING for index 1) at `at` facing it, sturdier than it was born; the other enemy
-	// is put off the ground, out of the way.
+	// The local player (the character named) at the origin and an enemy of the first wave (BALTON,
+	// or ELECKING for index 1) at `at`, facing each other, the enemy sturdier than it was born; the
+	// other enemy is put off the ground, out of the way.
 	protected PlayerControl Duel(Vector3 at, out PlayerControl enemy, string character = "EVBELIO", int enemyIndex = 0)
 	{
 		PlayerControl player = StartGame(character);
