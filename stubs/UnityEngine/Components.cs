@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's built-in components (UnityEngine, Unity 4 API): rigidbodies that
 // fall, are pushed by a constant force and rest on the static colliders, sphere and box colliders
-// with plain physics queries and trigger events, renderers, materials, textures, cameras, audio sources, particle emitters and a
-// plain animator that plays the controller set on it. Nothing is drawn or played; the state is kept
-// for the scripts to read.
+// with plain physics queries and trigger events, renderers, materials, textures, cameras, audio
+// sources, particle emitters and a plain animator that plays the controller set on it. Nothing is
+// drawn or played; the state is kept for the scripts to read.
 using System;
 using System.Collections.Generic;
 
