@@ -83,6 +83,10 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
                     {
                         FB.Login("email, user_friends, publish_actions", OnLoginComplete);
                     }
+                    else
+                    {
+                        OnLoginComplete(null);
+                    }
                 }
                     if (FB.IsLoggedIn)
                     {
@@ -152,6 +156,8 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
                         ChangeState(FACEBOOK_STATE.POST_SCORE);
                     }
                     else {
+                        isPostScore = false;
+                        _requestGameObject.SendMessage(_requestFailFunctionName);
                         ChangeState(FACEBOOK_STATE.NONE);
                     }
                     
@@ -441,6 +447,9 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
         catch
         {
             isGetPermissions = false;
+            ChangeState(FACEBOOK_STATE.DISABLED);
+            if (_requestGameObject != null)
+                _requestGameObject.SendMessage(_requestFailFunctionName);
         }
     }
 
@@ -494,6 +503,8 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
         catch
         {
             isGetMe = false;
+            _requestGameObject.SendMessage(_requestFailFunctionName);
+            ChangeState(FACEBOOK_STATE.WAITING_FOR_REQUEST);
         }
     }
 
@@ -512,6 +523,8 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
         catch
         {
             isGetFriends = false;
+            _requestGameObject.SendMessage(_requestFailFunctionName);
+            ChangeState(FACEBOOK_STATE.WAITING_FOR_REQUEST);
         }
     }
 
@@ -533,6 +546,8 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
         catch
         {
             isGetInviteFriends = false;
+            _requestGameObject.SendMessage(_requestFailFunctionName);
+            ChangeState(FACEBOOK_STATE.WAITING_FOR_REQUEST);
         }
     }
 

@@ -39,6 +39,11 @@ public class DeveloperMessageEventUIControl : MonoBehaviour
 		Debug.Log("load www");
 		yield return www;
 		Debug.Log("load www complete");
+		// A fetch that outlasted the timeout is dropped, as CheckTimeout already ended the flow.
+		if(isFetchData)
+		{
+			yield break;
+		}
 		
 		// On success isInit is set but the message itself is applied later in Update, once the
 		// singleton reports isLoadComplete.
@@ -73,6 +78,7 @@ public class DeveloperMessageEventUIControl : MonoBehaviour
 		yield return new WaitForSeconds(timeout);
 		if(!isInit)
 		{
+			isFetchData = true;
 			OnDeveloperMessageDone();
 		}
 	}

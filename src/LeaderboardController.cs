@@ -54,6 +54,8 @@ public class LeaderboardController : MonoBehaviour {
 	}
 	
 	void OnReadMeScoreComplete(FbScores fbScores){
+		MonoSingleton<NativeSingleton>.instance.CloseLoaderInSceneWidget();
+		
 		if(fbScores != null && fbScores.data.Count > 0){
 			FbScoreData meScore = fbScores.data[0];
 			meLeaderboardItem.Init(meScore);

@@ -149,7 +149,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 		
 		// PRE_LOAD means the disk copy is already shown while the server check runs, so the target
 		// gets it once and may be set again on CACHED.
-		while ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD)))
+		while (this.dictLoaderState.ContainsKey(url) && ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD))))
 		{
 			if (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD && !isPreLoad)
 			{
@@ -167,9 +167,9 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 		}
 		
 
-		// A failed download leaves the state at LOADING or PRE_LOAD; the wait loop then never
-		// exits and isLoadComplete stays false.
-		if ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aRenderer != null))
+		// A failed download sets the state back to INIT; the wait loop then exits and
+		// isLoadComplete stays false.
+		if (this.dictLoaderState.ContainsKey(url) && (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aRenderer != null))
 		{
 			aRenderer.material.mainTexture = this.dictLoaderCached[url].ThisTexture;
 			this.dictLoaderCached[url].ObjectList.Add(aRenderer.gameObject);
@@ -184,7 +184,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 		// check for pre state
 		bool isPreLoad = false;
 		
-		while ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD))
+		while (this.dictLoaderState.ContainsKey(url) && ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD)))
 		{
 			if (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD && !isPreLoad)
 			{
@@ -199,7 +199,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			yield return null;
 		}
 		
-		if ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aTexture != null))
+		if (this.dictLoaderState.ContainsKey(url) && (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aTexture != null))
 		{
 			aTexture.mainTexture = this.dictLoaderCached[url].ThisTexture;
 			this.dictLoaderCached[url].ObjectList.Add(aTexture.gameObject);
@@ -212,9 +212,8 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 		// check for pre state
 		bool isPreLoad = false;
 		
-		// Indexes the state without a check, so a sweep that removes the URL mid-wait makes this
-		// throw KeyNotFoundException.
-		while ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD))
+		// The ContainsKey check lets this overload end quietly when the sweep has removed the URL.
+		while (this.dictLoaderState.ContainsKey(url) && ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.LOADING) || (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD)))
 		{
 			if (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.PRE_LOAD && !isPreLoad)
 			{
@@ -229,7 +228,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			yield return null;
 		}
 		
-		if ((this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aRenderer != null))
+		if (this.dictLoaderState.ContainsKey(url) && (this.dictLoaderState[url] == TEXTURE_LOADER_STATE.CACHED) && (aRenderer != null))
 		{
 			aRenderer.material.mainTexture = this.dictLoaderCached[url].ThisTexture;
 			this.dictLoaderCached[url].ObjectList.Add(aRenderer.gameObject);
@@ -348,6 +347,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			else
 			{
 				Debug.LogWarning("Can't Load Texture : " + url + " " + www.error);
+				System.IO.File.Delete(Application.persistentDataPath + "/Cache" + "/" + fileNameMD5);
 			}
 			
 		}
@@ -380,7 +380,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			
 			// A sweep during the read may have reset or removed the URL; in that case this run
 			// stops without touching the dictionaries.
-			if (this.dictLoaderState[url] != TEXTURE_LOADER_STATE.LOADING)
+			if (!this.dictLoaderState.ContainsKey(url) || this.dictLoaderState[url] != TEXTURE_LOADER_STATE.LOADING)
 			{
 				www.Dispose();
 				yield break;
@@ -472,7 +472,7 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			yield return www;
 			
 			// PRE_LOAD is allowed here because the disk-copy step above sets it.
-			if ((this.dictLoaderState[url] != TEXTURE_LOADER_STATE.LOADING) && (this.dictLoaderState[url] != TEXTURE_LOADER_STATE.PRE_LOAD))
+			if (!this.dictLoaderState.ContainsKey(url) || ((this.dictLoaderState[url] != TEXTURE_LOADER_STATE.LOADING) && (this.dictLoaderState[url] != TEXTURE_LOADER_STATE.PRE_LOAD)))
 			{
 				www.Dispose();
 				yield break;
@@ -510,6 +510,10 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 			else
 			{
 				Debug.LogWarning("Can't Load Texture : " + url + " " + www.error);
+				// The .md5 is dropped so the next run fetches the image again, and INIT lets the
+				// next request retry.
+				System.IO.File.Delete(Application.persistentDataPath + "/Cache" + "/" + fileNameMD5);
+				this.dictLoaderState[url] = TEXTURE_LOADER_STATE.INIT;
 			}
 		}
 	}

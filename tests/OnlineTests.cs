@@ -119,7 +119,7 @@ public class FacebookTests : TestScene
 	}
 
 	[Fact]
-	public void ScoreIsPostedOnlyWithThePublishPermissionAndCancelledOrErrorInvitesFail()
+	public void ScoreIsPostedOnlyWithThePublishPermissionElseItFailsALoginWhenLoggedInCompletesAndCancelledOrErrorInvitesFail()
 	{
 		StartTitle();
 		GameObject caller = new GameObject("caller");
@@ -128,6 +128,8 @@ public class FacebookTests : TestScene
 		AbFacebookManager.instance.PostScore(caller, 10, "OnDone", "OnFail");
 		Host.Run(0.2f);
 		Assert.Empty(FB.Scores);
+		Assert.Equal(new[] { "fail" }, receiver.got);
+		Assert.Equal(FACEBOOK_STATE.WAITING_FOR_REQUEST, AbFacebookManager.instance.currentState);
 
 		Host.Reset(saveFolder);
 		StartTitle();
@@ -136,6 +138,9 @@ public class FacebookTests : TestScene
 		AbFacebookManager.instance.PostScore(caller, 10, "OnDone", "OnFail");
 		Host.Run(0.2f);
 		Assert.Equal(10, FB.Scores[FB.Me.id]);
+		AbFacebookManager.instance.Login(caller, "OnDone", "OnFail");
+		Host.Run(0.1f);
+		Assert.Equal(new[] { "done", "done" }, receiver.got);
 
 		receiver.got.Clear();
 		AbFacebookManager.instance.InviteFriends(caller, new[] { "token_100002" }, "OnDone", "OnFail");
@@ -245,7 +250,7 @@ public class TextureCacheTests : TestScene
 	}
 
 	[Fact]
-	public void FailedDownloadLeavesTheTextureLoadingAndAnUnreachableServerKeepsTheDiskCopy()
+	public void FailedDownloadIsRetriedOnTheNextRequestAndNextRunAndAnUnreachableServerKeepsTheDiskCopy()
 	{
 		using (LocalServer server = new LocalServer())
 		{
@@ -257,13 +262,25 @@ public class TextureCacheTests : TestScene
 			Host.Run(0.2f);
 			Assert.False(status.GetComponent<LoadAssetStatus>().isLoadComplete);
 			Assert.Null(renderer.sharedMaterial);
+			server.Put("Textures/missing.png", LocalServer.Png(2, 2));
+			TextureCacheLoader.instance.LoadCacheTexture("missing.png", renderer, out status);
+			Host.Run(0.2f);
+			Assert.True(status.GetComponent<LoadAssetStatus>().isLoadComplete);
+			Assert.Equal(2, renderer.material.mainTexture.width);
 
 			server.Put("Textures/banner.png", LocalServer.Png(4, 2));
 			server.Put("Textures/banner.png.md5", "v1");
 			Title(server);
-			server.files.Clear();
+			server.files.Remove("Textures/banner.png");
+			server.Put("Textures/banner.png.md5", "v2");
 			Title(server);
 			Assert.Equal(4, Banner().width);
+			server.Put("Textures/banner.png", LocalServer.Png(8, 8));
+			Title(server);
+			Assert.Equal(8, Banner().width);
+			server.files.Clear();
+			Title(server);
+			Assert.Equal(8, Banner().width);
 		}
 	}
 }

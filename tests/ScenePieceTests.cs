@@ -152,6 +152,7 @@ public class ScenePieceTests : TestScene
 	{
 		public string name;
 		public int count;
+		public long big;
 		public float weight;
 		public Kind kind;
 		public DateTime when;
@@ -166,13 +167,14 @@ public class ScenePieceTests : TestScene
 	{
 		Sample source = new Sample
 		{
-			name = "a", count = 2, weight = 1.5f, kind = Kind.Large, when = new DateTime(2020, 1, 2),
+			name = "a", count = 2, big = 1L << 40, weight = 1.5f, kind = Kind.Large, when = new DateTime(2020, 1, 2),
 			numbers = new[] { 1, 2 }, tags = new List<string> { "x" }, scores = new Dictionary<string, int> { { "k", 7 } },
 			inner = new Sample { name = "b" },
 		};
 		foreach (Sample copy in new[] { ObjectCloner.Clone<Sample>(source), ObjectCopier.Clone(source) })
 		{
 			Assert.Equal("a", copy.name);
+			Assert.Equal(1L << 40, copy.big);
 			Assert.Equal(Kind.Large, copy.kind);
 			Assert.Equal(new DateTime(2020, 1, 2), copy.when);
 			Assert.Equal(new[] { 1, 2 }, copy.numbers);

@@ -46,10 +46,10 @@ namespace OBNONO.Utility {
 		 
 		public static long FromBase26(string number)
 		{
-		    number = number.ToUpper();
 		    long result = 0;
 		    if(number!=null && number.Length>0)
 			{
+				number = number.ToUpper();
 				result = number.ToCharArray()[0] - (int)'A';
 		    	for (int i = 1; i < number.Length; i++)
 		    	{
@@ -67,11 +67,11 @@ namespace OBNONO.Utility {
 
             char[] clistarr = CharList.ToCharArray();
             var result = new Stack<char>();
-            while (input != 0)
+            do
             {
                 result.Push(clistarr[input % 36]);
                 input /= 36;
-            }
+            } while (input != 0);
             return new string(result.ToArray());
         }
 

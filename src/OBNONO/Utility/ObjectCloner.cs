@@ -30,6 +30,9 @@ namespace OBNONO.Utility
             else if (type == typeof(System.Boolean)  || type == typeof(bool)) {
                 return Convert.ToBoolean(in_obj);
             }
+            else if (type.IsPrimitive || type == typeof(System.Decimal)) {
+                return Convert.ChangeType(in_obj, type);
+            }
             else if (type == typeof(System.DateTime) || type == typeof(DateTime)) {
                 return DateTime.Parse(in_obj.ToString());
             }
