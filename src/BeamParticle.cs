@@ -44,6 +44,7 @@ public class BeamParticle : MonoBehaviour {
 			}
 
 			// Moves the hit effect to where the sphere cast hit along the beam.
+			hitFx.SetActive(true);
 			hitFx.transform.localPosition = Vector3.forward * hit.distance;
 		} else {
 			hitFx.SetActive(false);

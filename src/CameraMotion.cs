@@ -33,11 +33,14 @@ public class CameraMotion : TweenObject {
 	}
 
 	IEnumerator ResumeFOV (float d, float r, GoEaseType ease) {
-		yield return new WaitForSeconds(d);
+		float resumeTime = Time.realtimeSinceStartup + d;
+		while(Time.realtimeSinceStartup < resumeTime) {
+			yield return null;
+		}
 		// Only restores fov if the zoom-in is finished, so a newer zoom is not cut short.
 		if(_tweenFov.state == GoTweenState.Complete || _tweenFov.state == GoTweenState.Destroyed) {
 			StopFovTween();	
-			_tweenFov = Go.to(myCamera, r, new GoTweenConfig().floatProp("fov", curFov).setEaseType(ease));
+			_tweenFov = Go.to(myCamera, r, new GoTweenConfig().floatProp("fov", curFov).setEaseType(ease).setUpdateType(GoUpdateType.TimeScaleIndependentUpdate));
 		}
 	}
 

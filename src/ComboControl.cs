@@ -68,6 +68,7 @@ public class ComboControl : MonoBehaviour {
 	void Update() {
 		if(isComboOn && Time.time - comboTimeStamp >= hideComboAfter) {
 			comboCount = 0;
+			rankIndex = -1;
 			isComboOn = false;
 			comboWord.gameObject.SetActive(false);
 			comboNum_0.gameObject.SetActive(false);
@@ -114,6 +115,7 @@ public class ComboControl : MonoBehaviour {
 		}
 		else if(msg.receiver.myTransform == GameManager.localPlayer && comboCount > 0 && isComboOn) {
 			comboCount = 0;
+			rankIndex = -1;
 			// Resetting the timestamp keeps the break word visible for hideComboAfter seconds
 			// before Update hides it.
 			comboTimeStamp = Time.time;

@@ -114,7 +114,7 @@ public class CrossSkill : TweenObject {
 	void OnTriggerStay(Collider collider){
 		PlayerControl targetControl = collider.GetComponent<PlayerControl>();
 		// Catches only after landing, only one player, and never a teammate.
-		if (targetControl != null && isDownFinish && !isCatch && !myControl.IsSameTeam(targetControl)){
+		if (targetControl != null && isInit && isDownFinish && !isCatch && !myControl.IsSameTeam(targetControl)){
 			isCatch = true;
 			catchPlayer = targetControl;
 			catchPlayer.DoCrossCatch();

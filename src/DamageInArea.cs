@@ -36,6 +36,7 @@ public class DamageInArea : MonoBehaviour {
 		// Only the caster's owning client collects targets and sends damage, so each hit is
 		// applied once.
 		if (myControl.photonView.isMine){
+			list_target.Clear();
 			Collider[] list_col = Physics.OverlapSphere(transform.position,radius, 1 << myControl.gameObject.layer);
 			foreach(Collider col in list_col){
 				GameObject hitObject = col.gameObject;
@@ -44,8 +45,6 @@ public class DamageInArea : MonoBehaviour {
 					PlayerControl target = hitObject.GetComponent<PlayerControl>();
 					if (target != null){
 						if (friendlyFire){
-							// Targets accumulate across calls and are never cleared, so a second
-							// call damages earlier targets again.
 							list_target.Add(target);
 						}
 						else if (! myControl.IsSameTeam(target)){//onlyattacker

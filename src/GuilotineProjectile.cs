@@ -40,8 +40,8 @@ public class GuilotineProjectile : PrototypeSyncPosition {
 	/// Damages every player it touches, teammates included, for as long as it flies.
 	/// </summary>
 	void OnTriggerEnter(Collider collider){
-		// myControl is set only on the owner's copy.
-		if (myControl.photonView.isMine && collider.gameObject != myControl.gameObject){
+		// myControl is set only on the owner's copy; the other copies deal no damage.
+		if (myControl != null && myControl.photonView.isMine && collider.gameObject != myControl.gameObject){
 			PlayerControl target = collider.gameObject.GetComponent<PlayerControl>();
 			if (target != null){
 				myControl.DoDamage(target.photonView,damage,Vector3.zero,3);

@@ -9,6 +9,7 @@ public class LightningBall : PrototypeSyncPosition {
 
 	public float speed = 4f;
 	public float acc;
+	private float curSpeed;
 	private bool isMove;
 	
 	private PlayerControl myControl;
@@ -28,6 +29,7 @@ public class LightningBall : PrototypeSyncPosition {
 		isInit = true;
 		
 		isMove = false;
+		curSpeed = speed;
 		
 		isExplode = false;
 		
@@ -46,8 +48,8 @@ public class LightningBall : PrototypeSyncPosition {
 		
 		if (photonView.isMine){
 			if (isMove){
-				myTransform.position = myTransform.position + myTransform.forward*speed*Time.deltaTime;
-				speed += acc * Time.deltaTime;
+				myTransform.position = myTransform.position + myTransform.forward*curSpeed*Time.deltaTime;
+				curSpeed += acc * Time.deltaTime;
 			}
 		}
 		

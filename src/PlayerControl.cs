@@ -1209,7 +1209,8 @@ public class PlayerControl : Photon.MonoBehaviour
     [RPC]
 	void OnSetHp(PlayerControl dealer, float newHp)
 	{
-		if ( photonView.isMine )
+		// The master keeps its copy too, as it deals the damage and checks for death.
+		if ( photonView.isMine || PhotonNetwork.isMasterClient )
 		{
 			Hp = newHp;
 			Hp = Mathf.Clamp(Hp, 0, MaxHp);
@@ -1363,7 +1364,7 @@ public class PlayerControl : Photon.MonoBehaviour
 		        {
 		            input_movement.Normalize();
 		        }
-		        movementDirection = h * screenMovementRight + v * screenMovementForward;
+		        movementDirection = input_movement.x * screenMovementRight + input_movement.y * screenMovementForward;
 		}
 		else
 		{

@@ -60,22 +60,24 @@ public class TimeScaleControl : TweenObject {
 	public void SetToNormal (){
 		StopRunningTween();
 		Time.timeScale =1;
+		Time.fixedDeltaTime = 0.02f * Time.timeScale;
+		Time.maximumDeltaTime = 0.3333333f * Time.timeScale;
 	}
 	
 	void Update () {
 		if(_tween!=null && _tween.state == GoTweenState.Running){
 			Time.timeScale =  timeCurve.Evaluate(t);
-			// The 0.02 base physics step is scaled with the time scale. For example, scale 0.5
-			// gives 0.01.
+			// The 0.02 base physics step and the engine's 1/3 second frame cap are scaled with the
+			// time scale. For example, scale 0.5 gives 0.01.
 			Time.fixedDeltaTime = 0.02f * Time.timeScale;
-			Time.maximumDeltaTime = 0.02f * Time.timeScale;
+			Time.maximumDeltaTime = 0.3333333f * Time.timeScale;
 		}else{
 			// With clamp on, the time scale snaps back to 1 when no curve is running. With clamp
 			// off, the last curve value stays.
 			if(isClamp && Time.timeScale != 1){
 				Time.timeScale = 1;
 				Time.fixedDeltaTime = 0.02f * Time.timeScale;
-				Time.maximumDeltaTime = 0.02f * Time.timeScale;
+				Time.maximumDeltaTime = 0.3333333f * Time.timeScale;
 			}
 			
 		}

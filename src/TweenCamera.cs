@@ -53,8 +53,7 @@ public class TweenCamera : TweenObject {
 		Vector3 fromAngle = mainCameraTransform.rotation.eulerAngles;
 		Vector3 toAngle = t.rotation.eulerAngles;
 		
-		// The shortest per-axis angle difference is computed but not used. The tween rotates to
-		// the absolute angles.
+		// The tween turns by the shortest per-axis angle difference.
 		Vector3 deltaAngle = new Vector3(
 			Mathf.DeltaAngle(fromAngle.x,toAngle.x),
 			Mathf.DeltaAngle(fromAngle.y,toAngle.y),
@@ -63,7 +62,7 @@ public class TweenCamera : TweenObject {
 		
 		_tween = Go.to(mainCameraTransform,duration, new GoTweenConfig()
 			.position(t.position,false)
-			.rotation(toAngle,false)
+			.rotation(fromAngle + deltaAngle,false)
 			.setEaseType(GoEaseType.QuadOut)
 		);
 		 

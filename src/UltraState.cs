@@ -78,7 +78,9 @@ public class UltraState : MonoBehaviour {
 	void OnDamage(Vector3 dmgDir){
 		Debug.Log(dmgDir);
 		animator.SetBool("IsHit",true);
-		rigid.AddForce(dmgDir*2,ForceMode.VelocityChange);
+		if (rigid) {
+			rigid.AddForce(dmgDir*2,ForceMode.VelocityChange);
+		}
 	}
 	
 	void OnAnimatorMove (){
@@ -113,9 +115,8 @@ public class UltraState : MonoBehaviour {
 				//rotate to the moving direction when input isDown
 				if (inputDirection != Vector3.zero){
 					Vector3 euler = transform.rotation.eulerAngles;
-					// Facing uses raw input, not the camera-rotated move direction, so it matches
-					// movement only while the camera yaw is zero.
-					euler.y = Mathf.Atan2(inputDirection.x,inputDirection.z) * Mathf.Rad2Deg;//only axis y rotate!
+					// Faces the camera-rotated move direction.
+					euler.y = Mathf.Atan2(moveDir.x,moveDir.z) * Mathf.Rad2Deg;//only axis y rotate!
 					transform.root.eulerAngles = euler;
 				}
 				
@@ -175,11 +176,9 @@ public class UltraState : MonoBehaviour {
 					if (nearPlayer != null){
 						
 						Debug.Log("hit "+nearPlayer.name);
-						Vector3 dmgForce = transform.forward;
-						
-						// Forward's z is overwritten by the X force curve and y by the Y curve;
-						// forward's x is kept.
-						dmgForce.z = animator.GetFloat("AttackForceX");
+						// The X force curve pushes along the attacker's forward and the Y curve
+						// lifts.
+						Vector3 dmgForce = transform.forward * animator.GetFloat("AttackForceX");
 						dmgForce.y = animator.GetFloat("AttackForceY");
 						
 						Debug.Log( animator.GetFloat("AttackForceX") +

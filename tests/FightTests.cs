@@ -15,6 +15,10 @@ public class FightTests : TestScene
 		Assert.True(In(player, "Base Layer.Run"));
 		Assert.True(player.myTransform.position.x > start.x + 1f);
 		Assert.Equal(start.z, player.myTransform.position.z, 2);
+		float speed = player.rigidbody.velocity.magnitude;
+		Control(me, "DoMoveInput 1 1");
+		Host.Run(0.5f);
+		Assert.Equal(speed, player.rigidbody.velocity.magnitude, 1);
 		Control(me, "DoMoveInput 0 0");
 		Control(me, "DoJump");
 		Host.Run(0.4f);

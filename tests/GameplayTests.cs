@@ -68,6 +68,9 @@ public class GameplaySessionTests : TestScene
 		Host.Frame();
 		Assert.Equal("2_Title", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0.02f, Time.fixedDeltaTime, 4);
+		Host.Frame(0.05f);
+		Assert.Equal(0.05f, Time.deltaTime, 3);
 	}
 }
 

@@ -24,11 +24,15 @@ public class HitFeedbackTests : TestScene
 		Assert.Equal(0, combo.comboCount);
 		Assert.False(OnScreen("ComboWord: COMBO"));
 
-		player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		// A new combo, after a pause or a break, starts again at the first rank.
+		for (int i = 0; i < 3; i++) player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		Assert.True(OnScreen("RankGood: GOOD"));
 		enemy.DoDamage(player.photonView, 0.1f, Vector3.zero, 0);
 		Assert.Equal(0, combo.comboCount);
 		Assert.True(OnScreen("BreakText: BREAK"));
 		Assert.False(OnScreen("ComboWord: COMBO"));
+		for (int i = 0; i < 3; i++) player.DoDamage(enemy.photonView, 0.1f, Vector3.zero, 0);
+		Assert.True(OnScreen("RankGood: GOOD"));
 	}
 
 	[Fact]
@@ -49,9 +53,13 @@ public class HitFeedbackTests : TestScene
 		Host.Run(0.1f);
 		Assert.True(Time.timeScale < 0.5f);
 		Assert.True(camera.fieldOfView < 60f);
-		Host.Run(2f);
-		Assert.Equal(1f, Time.timeScale);
+		// The zoom holds and returns in real time, however slow the game runs meanwhile.
+		Host.Run(0.9f);
 		Assert.Equal(60f, camera.fieldOfView, 1);
+		Host.Run(1.1f);
+		Assert.Equal(1f, Time.timeScale);
+		Host.Frame(0.05f);
+		Assert.Equal(0.05f, Time.deltaTime, 3);
 
 		player.DoSpecial(0);
 		Host.Run(0.06f);

@@ -69,6 +69,12 @@ public class SkillTests : TestScene
 		Cast("ACE", 1, new Vector3(0, 0, 12));
 		Host.Run(0.3f);
 		Assert.Equal(fullHp, target.Hp);
+		GameObject beamHit = caster.list_specialFx[1].instance.transform.Find("BeamHit").gameObject;
+		Assert.False(beamHit.activeSelf);
+		target.myTransform.position = new Vector3(0, 0, 4);
+		Host.Run(0.3f);
+		Assert.True(beamHit.activeSelf);
+		Assert.True(target.Hp < fullHp);
 	}
 
 	[Fact]

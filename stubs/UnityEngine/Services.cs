@@ -16,6 +16,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float maximumDeltaTime = 0.3333333f;
@@ -23,13 +24,14 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			unscaledDeltaTime = dt;
+			realtimeSinceStartup += dt;
 			deltaTime = Mathf.Min(dt * timeScale, maximumDeltaTime);
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 		}
 		internal static void Reset()
 		{
-			time = deltaTime = timeSinceLevelLoad = unscaledDeltaTime = 0;
+			time = deltaTime = timeSinceLevelLoad = unscaledDeltaTime = realtimeSinceStartup = 0;
 			timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f;
 		}
 	}
