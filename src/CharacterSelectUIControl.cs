@@ -50,7 +50,9 @@ public class CharacterSelectUIControl : MonoBehaviour {
 			list_icon[i].SetParent(this.gameObject);
 			list_icon[i].gameObject.GetComponentInChildren<UICheckbox>().isChecked = false;
 		}
-		// Removing the template keeps it out of the grid, so Reposition sees only the real icons.
+		// Removing the template keeps it out of the grid, so Reposition sees only the real icons;
+		// it leaves the panel at once, as Destroy waits for the end of the frame.
+		pref_charIcon.transform.parent = null;
 		Destroy(pref_charIcon);
 
 		if(panel_charList.GetComponent<UIGrid>()) {
@@ -92,6 +94,7 @@ public class CharacterSelectUIControl : MonoBehaviour {
 
 	void OnPurchaseFailed(string error) {
 		isPurchasing = false;
+		loadingScreen.SetActive(false);
 		MonoSingleton<NativeSingleton>.instance.ShowAlertBox("Failed", 
 		                                                     "Purchase failed with error: " + error,
 		                                                     "OK");
@@ -99,6 +102,8 @@ public class CharacterSelectUIControl : MonoBehaviour {
 	}
 
 	void OnPurchaseCharacterCancelled(string error) {
+		isPurchasing = false;
+		loadingScreen.SetActive(false);
 		lackMoneyTarget.SendMessage(selectCharacterCompleteFunctionName);
 	}
 

@@ -82,7 +82,8 @@ public class CharacterStat {
 	}
 
 	public System.Object GetAttribute(string attName) {
-		return this.GetType().GetField(attName).GetValue(this);
+		System.Reflection.FieldInfo field = this.GetType().GetField(attName);
+		return field != null ? field.GetValue(this) : null;
 	}
 
 }

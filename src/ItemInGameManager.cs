@@ -55,6 +55,10 @@ public class ItemInGameManager : MonoBehaviour {
 		foreach (KeyValuePair<string,int> qtyPair in itemQty){
 			InAppItem i = MonoSingleton<IteamDB>.instance.GetItem(qtyPair.Key);
 			i.Standby();
+			// Items used down to zero stay in the inventory; they get no icon and no effect.
+			if(qtyPair.Value <= 0){
+				continue;
+			}
 			// Passive items are applied to the local player as soon as the game starts.
 			if(i.type == InAppItemType.PASSIVE ){
 				i.Use(GameManager.localPlayer.gameObject);

@@ -82,6 +82,9 @@ public class ItemShopUIControl : MonoBehaviour {
 					ActiveNewIcon();
 				}
 			}
+			else{
+				list_itemIcon[i].GetComponent<UIButton>().isEnabled = true;
+			}
 		}
 		
 		if(selectItem != null){

@@ -37,7 +37,7 @@ public class RunNumberLabel : MonoBehaviour
     public void StartRunNumber(int endNumber, float time, GoEaseType goEaseType = GoEaseType.QuadIn)
     {
         int startPoint = 0;
-        int.TryParse(label.text, out startPoint);
+        int.TryParse(label.text, System.Globalization.NumberStyles.Number, null, out startPoint);
         number = startPoint;
         Go.to(this, time, new GoTweenConfig().intProp("number", endNumber).setEaseType(goEaseType));
     }
@@ -45,7 +45,7 @@ public class RunNumberLabel : MonoBehaviour
     public void StartRunNumberWithCallBack(GameObject requestGo, string callBackFunc, int endNumber, float time, GoEaseType goEaseType = GoEaseType.QuadIn)
     {
         int startPoint = 0;
-        int.TryParse(label.text, out startPoint);
+        int.TryParse(label.text, System.Globalization.NumberStyles.Number, null, out startPoint);
         number = startPoint;
         Go.to(this, time, new GoTweenConfig().intProp("number", endNumber).setEaseType(goEaseType)).setOnCompleteHandler((x) =>
         {

@@ -361,6 +361,8 @@ public class GameplayRulesTests : TestScene
 		StartTitle();
 		DataManager.instance.inventory.AddItem("ARMOR", 2);
 		DataManager.instance.inventory.AddItem("FINAL LIGHT", 1);
+		DataManager.instance.inventory.AddItem("DOUBLE DAMAGE", 1);
+		DataManager.instance.inventory.RemoveItem("DOUBLE DAMAGE");
 		ItemInGameManager manager = null;
 		Build(() =>
 		{
@@ -383,6 +385,7 @@ public class GameplayRulesTests : TestScene
 		Host.Frame();
 		Assert.Equal("2", Find("icon_ARMOR").GetComponent<UILabel>().text);
 		Assert.Equal(manager.panel_activeItem.transform, Find("icon_ARMOR").transform.parent);
+		Assert.False(Find("icon_DOUBLE DAMAGE") != null);
 		Assert.False(Find("deadPage") != null);
 		manager.SendMessage("OnMyPlayerDie");
 		Assert.Equal(manager.panel_deadItem.transform, Find("icon_FINAL LIGHT").transform.parent);

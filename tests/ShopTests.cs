@@ -210,13 +210,19 @@ public class ItemShopTests : TestScene
 	}
 
 	[Fact]
-	public void WithEveryItemAtItsStockLimitBuyTakesNoTap()
+	public void WithEveryItemAtItsStockLimitBuyTakesNoTapUntilOneIsUsed()
 	{
 		StartTitle();
 		foreach (InAppItem item in IteamDB.instance.list_item) DataManager.instance.inventory.AddItem(item.name, item.stockLimit);
 		Tap("PressGo");
 		Host.Run(0.5f);
 		Assert.False(Program.Tap("BuyItem"));
+		Assert.Equal(3, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
+
+		DataManager.instance.inventory.RemoveItem("ARMOR");
+		Tap("Characters");
+		Tap("0 icon");
+		Tap("BuyItem");
 		Assert.Equal(3, DataManager.instance.inventory.GetItemQuantity("ARMOR"));
 	}
 }

@@ -60,6 +60,7 @@ public class StoreTests : TestScene
 		Tap("CharIcon(Clone)#2");
 		Host.Frame();
 		Assert.True(OnScreen("Header: Purchase failed with error: error"));
+		Assert.False(Find("CharLoading") != null);
 		Assert.False(DataManager.instance.charInventory.HaveCharacter("ACE"));
 		Host.Run(0.4f);
 		Assert.False(Find("CharacterSelect") != null);
