@@ -22,8 +22,8 @@ public class ComboControl : MonoBehaviour {
 	public MyTweenConfig comboRankTweenConfig;
 
 
-	GoTween list_tweenNum10;
-	GoTween list_tweenNum0;
+	GoTween tweenNum10;
+	GoTween tweenNum0;
 	GoTween tweenCombo;
 	GoTween[] list_tweenRank;
 
@@ -44,11 +44,11 @@ public class ComboControl : MonoBehaviour {
 		comboCount = 0;
 
 		sprite0 = comboNum_0.GetComponentInChildren<UISprite>();
-		list_tweenNum0 = comboNumTweenConfig.GetTween(comboNum_0);
+		tweenNum0 = comboNumTweenConfig.GetTween(comboNum_0);
 		comboNum_0.gameObject.SetActive(false);
 
 		sprite10 = comboNum_10.GetComponentInChildren<UISprite>();
-		list_tweenNum10 = comboNumTweenConfig.GetTween(comboNum_10);
+		tweenNum10 = comboNumTweenConfig.GetTween(comboNum_10);
 		comboNum_10.gameObject.SetActive(false);	
 
 		tweenCombo = comboWordTweenConfig.GetTween(comboWord);
@@ -158,12 +158,12 @@ public class ComboControl : MonoBehaviour {
 		int n10 = num%10;
 
 		sprite0.spriteName = n10.ToString();
-		list_tweenNum0.restart(true);
+		tweenNum0.restart(true);
 		comboNum_0.gameObject.SetActive(true);
 
 
 		sprite10.spriteName = i.ToString();
-		list_tweenNum10.restart(true);
+		tweenNum10.restart(true);
 		comboNum_10.gameObject.SetActive(true);
 	}
 }

@@ -26,7 +26,7 @@ public class EyeSluggerProjectile : PrototypeSyncPosition {
 	}
 	
 	private bool isInit;
-	GameObject mohoc;
+	GameObject headSlugger;
 	Transform backTransform;
 	
 	IEnumerator Init(){
@@ -41,8 +41,8 @@ public class EyeSluggerProjectile : PrototypeSyncPosition {
 			// The reference with index 0 is hidden while the projectile is out and shown again
 			// when it is destroyed; index 1 is stored as backTransform.
 			if (obj.index == 0){
-				mohoc = obj.gameObject;
-				mohoc.SetActive(false);
+				headSlugger = obj.gameObject;
+				headSlugger.SetActive(false);
 			}else if (obj.index == 1){
 				backTransform = obj.myTransform;
 			}
@@ -156,6 +156,6 @@ public class EyeSluggerProjectile : PrototypeSyncPosition {
 	}
 	
 	void OnDestroyAfter(){
-		mohoc.SetActive(true);
+		headSlugger.SetActive(true);
 	}
 }

@@ -435,13 +435,13 @@ public class PlayerControl : Photon.MonoBehaviour
 					rigidbody.angularVelocity = Vector3.zero;
                     
 					//Attack Lookat
-					Transform G = LookAtMyEnemy.GetEnemyTarget(this,LookAtFlag.CLOSET);
-					if ( G != null)
+					Transform enemyTransform = LookAtMyEnemy.GetEnemyTarget(this,LookAtFlag.CLOSET);
+					if ( enemyTransform != null)
 					{
-						float	distance = Vector3.SqrMagnitude( G.transform.position - myTransform.position );
+						float	distance = Vector3.SqrMagnitude( enemyTransform.position - myTransform.position );
 						if (distance <= 2f)
 						{
-							LookAtPlayer(G);
+							LookAtPlayer(enemyTransform);
 						}
 					}
 				}
@@ -600,9 +600,9 @@ public class PlayerControl : Photon.MonoBehaviour
 			{
 				isAttackFxSpawn = true;
 				StartCoroutine(list_specialFx[castingSpecialIndex].Spawn(photonView));
-				GameObject gGB = list_specialFx[castingSpecialIndex].instance;
-				BaseSkill gSkillGB = gGB.GetComponent<BaseSkill>();
-				gSkillGB.myControl = this;
+				GameObject skillObject = list_specialFx[castingSpecialIndex].instance;
+				BaseSkill skill = skillObject.GetComponent<BaseSkill>();
+				skill.myControl = this;
 			}
 			
 			rigidbody.velocity = Vector3.zero ;
@@ -670,9 +670,9 @@ public class PlayerControl : Photon.MonoBehaviour
 			{
 				isAttackFxSpawn = true;
 				StartCoroutine(list_specialFx[1].Spawn(photonView));
-				GameObject gGB = list_specialFx[1].instance;
-				BaseSkill gSkillGB = gGB.GetComponent<BaseSkill>();
-				gSkillGB.myControl = this;
+				GameObject skillObject = list_specialFx[1].instance;
+				BaseSkill skill = skillObject.GetComponent<BaseSkill>();
+				skill.myControl = this;
 				
 			}
 

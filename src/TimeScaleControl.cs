@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TimeScaleControl : TweenObject {
 	
-	float _curTimeScale = 1.0f;
+	float _curveTime = 1.0f;
 	float pauseTimeStamp = 0;
 	
 	AnimationCurve timeCurve;
@@ -16,10 +16,10 @@ public class TimeScaleControl : TweenObject {
 	
 	public float t{
 		get {
-			return _curTimeScale;
+			return _curveTime;
 		}
 		set {
-			_curTimeScale = value ;
+			_curveTime = value ;
 		}
 	}
 	private bool isClamp = true;
