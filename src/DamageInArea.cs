@@ -64,7 +64,7 @@ public class DamageInArea : MonoBehaviour {
 			Vector3 explodeDir = target.myTransform.position - transform.position;
 			// A fixed 0.3 lift before normalising gives every target an upward knock-back of the
 			// same magnitude.
-			explodeDir.y = (0.3f);
+			explodeDir.y = 0.3f;
 			explodeDir.Normalize();
 			explodeDir *= explodeForceMultiply;
 			

@@ -140,7 +140,7 @@ public class EyeSluggerProjectile : PrototypeSyncPosition {
 					
 					// Only the current first target counts; touching anyone else does nothing.
 					if (target == list_target[0]){
-						myControl.DoDamage(target.photonView,baseSkill.Damage,Vector3.zero,3);
+						myControl.DoDamage(target.photonView,baseSkill.Damage,Vector3.zero,(int)PlayerControl.DamageType.FORCE);
 						damageFx.spawnTarget = myTransform;
 						StartCoroutine(damageFx.Spawn());
 						

@@ -44,7 +44,7 @@ public class GuilotineProjectile : PrototypeSyncPosition {
 		if (myControl != null && myControl.photonView.isMine && collider.gameObject != myControl.gameObject){
 			PlayerControl target = collider.gameObject.GetComponent<PlayerControl>();
 			if (target != null){
-				myControl.DoDamage(target.photonView,damage,Vector3.zero,3);
+				myControl.DoDamage(target.photonView,damage,Vector3.zero,(int)PlayerControl.DamageType.FORCE);
 				
 				//damage fx
 				damageFx.spawnTarget = myTransform;

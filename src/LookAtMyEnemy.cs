@@ -8,7 +8,7 @@ public class LookAtMyEnemy : MonoBehaviour {
 	public LookAtFlag lookFlag;
 
 	public static Transform GetEnemyTarget(PlayerControl pc, LookAtFlag _lookFlag) {
-		Transform enemyTransform = null; ;
+		Transform enemyTransform = null;
 		List<PlayerControl> listPlayerControl = pc.GetOtherTeamPlayer();
 		if(listPlayerControl.Count >0) {
 			if(_lookFlag == LookAtFlag.FIRST) {

@@ -48,6 +48,6 @@ public class MaskCooldownEffect : MonoBehaviour {
 		
 		isCooldown = true;
 		curCoolDown = cooldown;
-		filledSprite.fillAmount = 1f;;
+		filledSprite.fillAmount = 1f;
 	}
 }

@@ -1421,7 +1421,6 @@ public class PlayerControl : Photon.MonoBehaviour
 				return;
 			}
 			
-			BaseSkill skillInfo = list_specialFx[index].fxObject.GetComponent<BaseSkill>();
 			if (IsSkillReady(index))
 			{
 				photonView.RPC("OnSpecial",PhotonTargets.All, index);
@@ -1531,7 +1530,6 @@ public class PlayerControl : Photon.MonoBehaviour
 		if (photonView.isMine)
 		{
 			Vector3 dirDiff = (thrower.position - myTransform.position).normalized;
-			float angleDiff = AngleAroundAxis(myTransform.forward,dirDiff,Vector3.up);
 			photonView.RPC("OnCatchedByFather", PhotonTargets.All, thrower,dirDiff);
 		}
        

@@ -100,7 +100,7 @@ public class PlayerWaveSpawn : MonoBehaviour {
 		// Shows the running total, not the index, because waveIndex wraps back to 0 after the last
 		// wave.
 		this.ShowWave(this.totalWave);
-		base.SendMessage("OnSpawnWave", this.totalWave);
+		SendMessage("OnSpawnWave", this.totalWave);
 		
 		this.list_playerControl.Clear();
 		// All members are created frozen in the rest zone first; they only enter play in the next
@@ -212,7 +212,7 @@ public class PlayerWaveSpawn : MonoBehaviour {
 			
 			if(allDead)
 			{
-				base.SendMessage("OnWaveClear");
+				SendMessage("OnWaveClear");
 				
 				this.waveIndex++;
 				this.totalWave++;
@@ -292,7 +292,7 @@ public class PlayerWaveSpawn : MonoBehaviour {
 	{
 		// Integer division already drops the ones; the tens digit is capped at 9, so wave 123
 		// shows 9 and 3.
-		int num10 = Mathf.RoundToInt( (float)(num / 10) );
+		int num10 = Mathf.RoundToInt( num / 10 );
 		num10 = Mathf.Clamp( num10 , num10, 9);
 		
 		int num1 = num % 10; 

@@ -30,7 +30,7 @@ public class SpecialFx {
 		
 		if(isNetwork){
 			 if( view != null && view.isMine ){
-				go = (GameObject) PhotonNetwork.Instantiate(
+				go = PhotonNetwork.Instantiate(
 					fxObject.name,Vector3.zero,Quaternion.identity,0
 				);
 				

@@ -206,8 +206,6 @@ public class UltraState : MonoBehaviour {
 			//handle player camera!
 			if (isControlByPlayer){
 				
-				Vector3 preview = transform.forward;
-				
 				Vector3 desiredCameraPosition = transform.position + initOffsetToPlayer;
 				mainCameraTransform.position = Vector3.SmoothDamp(
 					mainCameraTransform.position,
