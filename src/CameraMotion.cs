@@ -32,15 +32,15 @@ public class CameraMotion : TweenObject {
 		StartCoroutine(ResumeFOV(duration - zoomFadeInDuration - zoomFadeOutDuration, zoomFadeOutDuration, outEase));
 	}
 
-	IEnumerator ResumeFOV (float d, float r, GoEaseType ease) {
-		float resumeTime = Time.realtimeSinceStartup + d;
+	IEnumerator ResumeFOV (float holdDuration, float fadeOutDuration, GoEaseType ease) {
+		float resumeTime = Time.realtimeSinceStartup + holdDuration;
 		while(Time.realtimeSinceStartup < resumeTime) {
 			yield return null;
 		}
 		// Only restores fov if the zoom-in is finished, so a newer zoom is not cut short.
 		if(_tweenFov.state == GoTweenState.Complete || _tweenFov.state == GoTweenState.Destroyed) {
 			StopFovTween();	
-			_tweenFov = Go.to(myCamera, r, new GoTweenConfig().floatProp("fov", curFov).setEaseType(ease).setUpdateType(GoUpdateType.TimeScaleIndependentUpdate));
+			_tweenFov = Go.to(myCamera, fadeOutDuration, new GoTweenConfig().floatProp("fov", curFov).setEaseType(ease).setUpdateType(GoUpdateType.TimeScaleIndependentUpdate));
 		}
 	}
 

@@ -151,18 +151,18 @@ public class ComboControl : MonoBehaviour {
 	
 	void SetNumber(int num) {
 		// num/10 is integer division, so 27 gives tens digit 2 and ones digit 7.
-		int i = Mathf.RoundToInt(num/10);
+		int num10 = Mathf.RoundToInt(num/10);
 
 		// Only the upper bound of 9 takes effect.
-		i = Mathf.Clamp(i, i, 9);	// set min max value
-		int n10 = num%10;
+		num10 = Mathf.Clamp(num10, num10, 9);	// set min max value
+		int num1 = num%10;
 
-		sprite0.spriteName = n10.ToString();
+		sprite0.spriteName = num1.ToString();
 		tweenNum0.restart(true);
 		comboNum_0.gameObject.SetActive(true);
 
 
-		sprite10.spriteName = i.ToString();
+		sprite10.spriteName = num10.ToString();
 		tweenNum10.restart(true);
 		comboNum_10.gameObject.SetActive(true);
 	}
