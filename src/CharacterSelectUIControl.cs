@@ -74,15 +74,15 @@ public class CharacterSelectUIControl : MonoBehaviour {
 
 		// Matches the store's product id to a character; an unknown id grants nothing but still
 		// sends the completion message.
-		foreach(InAppCharacter i in list_inAppChar) {
-			if(i.productIdentify == productId) {
-				Debug.Log("select char " + i.nameID);
-				MonoSingleton<DataManager>.instance.charInventory.AddChracter(i.nameID, i.stat);
-				MonoSingleton<DataManager>.instance.charInventory.UseCharacter(i.nameID);
+		foreach(InAppCharacter inAppChar in list_inAppChar) {
+			if(inAppChar.productIdentify == productId) {
+				Debug.Log("select char " + inAppChar.nameID);
+				MonoSingleton<DataManager>.instance.charInventory.AddChracter(inAppChar.nameID, inAppChar.stat);
+				MonoSingleton<DataManager>.instance.charInventory.UseCharacter(inAppChar.nameID);
 				// Analytics errors are swallowed so a tracking failure never blocks granting the
 				// bought character.
 				try {
-					MonoSingleton<NativeSingleton>.instance.googleAnalytics.LogEvent("Virtual Goods", "Buy by Money " + i.unlockCost, i.nameID, 1);
+					MonoSingleton<NativeSingleton>.instance.googleAnalytics.LogEvent("Virtual Goods", "Buy by Money " + inAppChar.unlockCost, inAppChar.nameID, 1);
 				}
 				catch {}
 				break;

@@ -51,7 +51,7 @@ public class ItemInGameManager : MonoBehaviour {
 		Dictionary<string,int> itemQty = MonoSingleton<DataManager>.instance.inventory.GetAllItemNameIDInInventory();
 		
 		GameObject currentSupportPanel = panel_activeItem;
-		GameObject currentSupportPrefIconPanel = panel_activeItem;
+		GameObject currentSupportPrefIcon = panel_activeItem;
 		foreach (KeyValuePair<string,int> qtyPair in itemQty){
 			InAppItem i = MonoSingleton<IteamDB>.instance.GetItem(qtyPair.Key);
 			i.Standby();
@@ -63,16 +63,16 @@ public class ItemInGameManager : MonoBehaviour {
 			if(i.type == InAppItemType.PASSIVE ){
 				i.Use(GameManager.localPlayer.gameObject);
 				currentSupportPanel = panel_passiveItem;
-				currentSupportPrefIconPanel = pref_passiveItemIcon;
+				currentSupportPrefIcon = pref_passiveItemIcon;
 			}else if (i.type == InAppItemType.ACTIVE_WHEN_DEAD ){
 				 currentSupportPanel = panel_deadItem ;
-				 currentSupportPrefIconPanel = pref_deadItemIcon ;
+				 currentSupportPrefIcon = pref_deadItemIcon ;
 			}else if (i.type == InAppItemType.ACIVE_WHEN_PLAY){
 				currentSupportPanel = panel_activeItem ;
-				 currentSupportPrefIconPanel = pref_activeItemIcon ;
+				 currentSupportPrefIcon = pref_activeItemIcon ;
 			}
 			
-			GameObject newItemIcon = (GameObject) GameObject.Instantiate( currentSupportPrefIconPanel);
+			GameObject newItemIcon = (GameObject) GameObject.Instantiate( currentSupportPrefIcon);
 			newItemIcon.name = "icon_"+i.name;
 			newItemIcon.transform.parent = currentSupportPanel.transform;
 			newItemIcon.transform.localScale = Vector3.one;

@@ -32,11 +32,11 @@ public class PurchaseDiamonUIControl : MonoBehaviour {
 		list_icon = new SolmezaCharIcon[list_diamonPackage.Length];
 		
 		for(int i=0; i<list_icon.Length; i++){
-			GameObject charIcon =	(GameObject)Instantiate(pref_diamonPackageIcon);
-			charIcon.transform.parent = panel_diamonPackageList.transform;
-			charIcon.transform.localScale = Vector3.one;
-			charIcon.transform.localPosition = Vector3.zero;
-			list_icon[i] = charIcon.GetComponent<SolmezaCharIcon>();
+			GameObject packageIcon =	(GameObject)Instantiate(pref_diamonPackageIcon);
+			packageIcon.transform.parent = panel_diamonPackageList.transform;
+			packageIcon.transform.localScale = Vector3.one;
+			packageIcon.transform.localPosition = Vector3.zero;
+			list_icon[i] = packageIcon.GetComponent<SolmezaCharIcon>();
 			
 			if(i == 0){
 				list_icon[i].gameObject.GetComponentInChildren<UICheckbox>().isChecked = true;
@@ -80,8 +80,8 @@ public class PurchaseDiamonUIControl : MonoBehaviour {
 	
 	void OnSelectDiamonPackage(bool isActive){
 		if(isActive){
-			SolmezaCharIcon charIcon = UICheckbox.current.GetComponent<SolmezaCharIcon>();
-			DiamonPackage diamonPackage = (DiamonPackage)charIcon.syncObject;
+			SolmezaCharIcon packageIcon = UICheckbox.current.GetComponent<SolmezaCharIcon>();
+			DiamonPackage diamonPackage = (DiamonPackage)packageIcon.syncObject;
 			
 			selectPackage = diamonPackage;
 		}

@@ -43,11 +43,11 @@ public class PurchaseGoldUIControl : MonoBehaviour {
 		list_icon = new SolmezaCharIcon[list_goldPackage.Length];
 		
 		for(int i=0; i<list_icon.Length; i++){
-			GameObject charIcon =	(GameObject)Instantiate(pref_goldPackageIcon);
-			charIcon.transform.parent = panel_goldPackageList.transform;
-			charIcon.transform.localScale = Vector3.one;
-			charIcon.transform.localPosition = Vector3.zero;
-			list_icon[i] = charIcon.GetComponent<SolmezaCharIcon>();
+			GameObject packageIcon =	(GameObject)Instantiate(pref_goldPackageIcon);
+			packageIcon.transform.parent = panel_goldPackageList.transform;
+			packageIcon.transform.localScale = Vector3.one;
+			packageIcon.transform.localPosition = Vector3.zero;
+			list_icon[i] = packageIcon.GetComponent<SolmezaCharIcon>();
 			
 			if(i == 0){
 				list_icon[i].gameObject.GetComponentInChildren<UICheckbox>().isChecked = true;
@@ -136,8 +136,8 @@ public class PurchaseGoldUIControl : MonoBehaviour {
 	
 	void OnSelectGoldPackage(bool isActive){
 		if(isActive){
-			SolmezaCharIcon charIcon = UICheckbox.current.GetComponent<SolmezaCharIcon>();
-			GoldPackage goldPackage = (GoldPackage)charIcon.syncObject;
+			SolmezaCharIcon packageIcon = UICheckbox.current.GetComponent<SolmezaCharIcon>();
+			GoldPackage goldPackage = (GoldPackage)packageIcon.syncObject;
 			
 			selectPackage = goldPackage;
 		}

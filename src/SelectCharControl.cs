@@ -41,10 +41,10 @@ public class SelectCharControl : MonoBehaviour {
 	void Start () {
 		
 		string lastChar = string.Empty;
-		PlayerSelecterManager chos = this.GetComponent<PlayerSelecterManager>();
-		if(chos != null)
+		PlayerSelecterManager selecter = this.GetComponent<PlayerSelecterManager>();
+		if(selecter != null)
 		{
-			lastChar = chos.selectChar;
+			lastChar = selecter.selectChar;
 		}
 		
 		tweenCam.FocusToCamera(tweenCam.cameraIndex);

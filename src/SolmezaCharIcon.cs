@@ -68,16 +68,16 @@ public class SolmezaCharIcon : MonoBehaviour {
 		label_detail.text = inChar.description;
 		
 		//change enable char gameobject
-		bool fundMatch = false;
+		bool foundMatch = false;
 		foreach(Transform aChar in group_3dChar.transform){
 			aChar.gameObject.SetActive(false);
 			if(aChar.name == inChar.nameID){
-				fundMatch = true;
+				foundMatch = true;
 				aChar.gameObject.SetActive(true);
 			}
 		}
 		
-		if(!fundMatch){
+		if(!foundMatch){
 			Debug.LogWarning("WORNING:: SolmezaCharIcon no character in group_3dChar name match: "+inChar.nameID);
 		}
 	}
