@@ -95,8 +95,8 @@ public class CharacterUpgradeUIControl : MonoBehaviour {
 		                    divIntToFloat(selectCharStat.speedLevel, maxStat.speedLevel)
 		                    );
 
-        float level = (float)selectCharStat.GetAttribute("characterLevel");
-        float maxLevel      = (float)MonoSingleton<CharacterDB>.instance.maxStat.GetAttribute("characterLevel");
+        float level = selectCharStat.characterLevel;
+        float maxLevel      = MonoSingleton<CharacterDB>.instance.maxStat.characterLevel;
 
         // Exact float equality works because levels only change in steps of 1 from whole numbers.
         if(level == maxLevel) {

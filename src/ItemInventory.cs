@@ -23,37 +23,34 @@ public class ItemInventory
 			Debug.LogError("ERROR:: invalid item nameID to insert to itemInventory");
 		}
 		
-		string	targetName = nameID;
-		if(dict_playerItem.ContainsKey(targetName))
+		if(dict_playerItem.ContainsKey(nameID))
 		{
-			dict_playerItem[targetName]+=addNum;
+			dict_playerItem[nameID]+=addNum;
 		}
 		else
 		{
-			dict_playerItem.Add(targetName,addNum);
+			dict_playerItem.Add(nameID,addNum);
 		}
 	}
 	
 	public void RemoveItem(string nameID, int removeNum = 1)
 	{
-		string	targetName = nameID;
-		if(dict_playerItem.ContainsKey(targetName))
+		if(dict_playerItem.ContainsKey(nameID))
 		{
 			// Clamped at zero; the key stays with a count of 0 rather than being removed.
-			dict_playerItem[targetName]= Mathf.Max(dict_playerItem[targetName]-removeNum,0);
+			dict_playerItem[nameID]= Mathf.Max(dict_playerItem[nameID]-removeNum,0);
 		}
 		else
 		{
-			Debug.LogError("ERROR:: not item key to remove:"+targetName);
+			Debug.LogError("ERROR:: not item key to remove:"+nameID);
 		}
 	}
 	
 	public int GetItemQuantity(string nameID)
 	{
-		string	targetName = nameID;
-		if(dict_playerItem.ContainsKey(targetName))
+		if(dict_playerItem.ContainsKey(nameID))
 		{
-			return (int)dict_playerItem[targetName];
+			return dict_playerItem[nameID];
 		}
 		else
 		{

@@ -81,8 +81,6 @@ public class ScoreManager : MonoBehaviour {
 	{
 		if(collector == GameManager.localPlayer)
 		{
-			PlayerControl pc = collector.GetComponent<PlayerControl>();
-			
 			this.collectGold += 1;
 			
 			// While coins are moving to the total, the counter on screen keeps showing the tween

@@ -102,7 +102,7 @@ public class SelectCharControl : MonoBehaviour {
 		tweenCam.FocusToCamera(list_player[focusIndex].name + "_Cam");
 		
 		selectCharNameID = list_player[focusIndex].nameID;
-		base.SendMessage("OnFocusPlayer", selectCharNameID);
+		SendMessage("OnFocusPlayer", selectCharNameID);
 		
 	}
 	
