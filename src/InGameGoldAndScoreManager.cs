@@ -94,7 +94,7 @@ public class InGameGoldAndScoreManager : MonoBehaviour {
 	{
 		if(killer.IsLocalPlayer())
 		{
-			float comboMulti = (float)comboControl.comboCount / 100f;
+			float comboMulti = comboControl.comboCount / 100f;
 			// eg 10 combo just add 10%
 			int comboBonus = killScore + Mathf.FloorToInt(killScore*comboMulti);
 
@@ -107,8 +107,8 @@ public class InGameGoldAndScoreManager : MonoBehaviour {
 		// Wave 1 gives no bonus; wave 3 with waveScore 1000 gives 3000.
 		if(waveNum>1)
 		{
-			int _score = waveNum*waveScore;
-			AddScore(_score,"WAVE BONUS + "+_score.ToString("#,##0"));
+			int waveBonus = waveNum*waveScore;
+			AddScore(waveBonus,"WAVE BONUS + "+waveBonus.ToString("#,##0"));
 		}
 	}
 	

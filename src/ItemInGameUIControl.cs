@@ -95,19 +95,19 @@ public class ItemInGameUIControl : MonoBehaviour
 		{
 			return;
 		}
-		foreach(SolmezaItemIcon _icon in list_icon)
+		foreach(SolmezaItemIcon icon in list_icon)
 		{
-			InAppItem	item = (InAppItem)_icon.syncObject;
+			InAppItem	item = (InAppItem)icon.syncObject;
 			
 			// Hidden icons are never shown again by this method, even if stock comes back.
 			if(!item.CanUseInGame() || MonoSingleton<DataManager>.instance.inventory.GetItemQuantity(item.name) <=0)
 			{
 				// hide icon
-				_icon.gameObject.SetActive(false);
+				icon.gameObject.SetActive(false);
 			}else
 			{
 				// show icon and update quantity
-				_icon.SyncTo(item,MonoSingleton<DataManager>.instance.inventory.GetItemQuantity(item.name));
+				icon.SyncTo(item,MonoSingleton<DataManager>.instance.inventory.GetItemQuantity(item.name));
 			}
 			
 		}
