@@ -617,8 +617,7 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
     {
         if (FB.IsLoggedIn)
         {
-            string properties = link;
-            FB.Feed(string.Empty, properties, linkName, linkCaption, linkDescription, picture, string.Empty, string.Empty, string.Empty, string.Empty, null, FeedCallback);
+            FB.Feed(string.Empty, link, linkName, linkCaption, linkDescription, picture, string.Empty, string.Empty, string.Empty, string.Empty, null, FeedCallback);
         }
     }
 
@@ -681,9 +680,9 @@ public class AbFacebookManager : MonoSingleton<AbFacebookManager>
     {
         
         try {
-            FbScores appScores = Newtonsoft.Json.JsonConvert.DeserializeObject<FbScores>(result.Text);
+            FbScores meScores = Newtonsoft.Json.JsonConvert.DeserializeObject<FbScores>(result.Text);
             if (result.Error == null)
-                _requestGameObject.SendMessage(_requestCompleteFunctionName,appScores);
+                _requestGameObject.SendMessage(_requestCompleteFunctionName,meScores);
             else
                 _requestGameObject.SendMessage(_requestFailFunctionName);
         } catch {

@@ -23,8 +23,8 @@ public static class AbUtilRand {
 	/// <param name="a">Lower bound.</param>
 	/// <param name="b">Upper bound.</param>
 	public static float RandRange(float a, float b) {
-		float rand = b - a;
-		double r_double = a + r.NextDouble() * rand;
+		float range = b - a;
+		double r_double = a + r.NextDouble() * range;
 		return (float)r_double;
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds the IDs of developer messages already shown; Init must run before use or listListID is
+/// Holds the IDs of developer messages already shown; Init must run before use or listMessageID is
 /// null.
 /// </summary>
 [System.Serializable]

@@ -29,7 +29,7 @@ public class LeaderboadItem : MonoBehaviour {
 		WWW www = new WWW("http://graph.facebook.com/"+fbId+"/picture?type=square");
 		yield return www;
 		if(www.error == null){
-			pictureTexture.mainTexture = (Texture)www.texture;
+			pictureTexture.mainTexture = www.texture;
 		}
 	}
 
@@ -37,7 +37,7 @@ public class LeaderboadItem : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		if(www.error == null){
-			pictureTexture.mainTexture = (Texture)www.texture;
+			pictureTexture.mainTexture = www.texture;
 		}
 	}
 }

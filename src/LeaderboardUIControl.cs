@@ -16,7 +16,7 @@ public class LeaderboardUIControl : MonoBehaviour {
 		list_itemView = new List<LeaderboardItemView>();
 		// Eleven rows are built up front and reused, so no more than eleven scores are ever shown.
 		for(int i=0; i<11; i++) {
-			GameObject obj = (GameObject)Instantiate((GameObject)leaderboardItemViewPrefab.gameObject);
+			GameObject obj = (GameObject)Instantiate(leaderboardItemViewPrefab.gameObject);
 			obj.transform.parent = scoreParent.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;

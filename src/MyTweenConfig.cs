@@ -37,24 +37,17 @@ public class MyTweenConfig {
 			.setEaseType(ease)
 			.setUpdateType(updateType);
 		
-		bool isRelPos = isRelativePosition;
-		bool isRelScale = isRelativeScale;
-		bool isRelRot = isRelativeRotation;
-		Vector3 pos = position;
-		Vector3 scaleVec = scale;
-		Vector3 rot = rotation;
-		
 		if(isLocalPosition){
-			config.localPosition(pos, isRelPos);
+			config.localPosition(position, isRelativePosition);
 		}else{
-			config.position(pos, isRelPos);
+			config.position(position, isRelativePosition);
 		}
-		config.scale(scaleVec, isRelScale);
+		config.scale(scale, isRelativeScale);
 		
 		if(isLocalRotation){
-			config.localRotation(rot, isRelRot);
+			config.localRotation(rotation, isRelativeRotation);
 		}else{
-			config.rotation(rot, isRelRot);
+			config.rotation(rotation, isRelativeRotation);
 		}
 		
 		if(shakeMagnitude!= Vector3.zero){

@@ -541,8 +541,6 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 	
 	private string RealCachePath(string fileName)
 	{
-		string str = string.Empty;
-		str = "file:///" + Application.persistentDataPath + "/Cache" + "/" + fileName;
-		return str;
+		return "file:///" + Application.persistentDataPath + "/Cache" + "/" + fileName;
 	}
 }

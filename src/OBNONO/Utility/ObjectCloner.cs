@@ -6,8 +6,7 @@ namespace OBNONO.Utility
 {
     public static class ObjectCloner {
         public static T Clone<T>(object obj) {
-            T clone = (T)Cast(obj, typeof(T));
-            return clone;
+            return (T)Cast(obj, typeof(T));
         }
 
         private static object Cast(object in_obj, Type type) {
