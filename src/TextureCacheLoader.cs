@@ -269,7 +269,6 @@ public class TextureCacheLoader : MonoSingleton<TextureCacheLoader>
 	IEnumerator PreLoadTexture(string url, LoadAssetStatus loadAssetStatus)
 	{
 		string fileName = System.IO.Path.GetFileName(url);
-		string realPath = string.Empty;		
 		
 		// The UtcNow query value makes each request URL unique so no cached HTTP response is
 		// reused.

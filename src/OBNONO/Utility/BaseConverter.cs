@@ -9,8 +9,7 @@ namespace OBNONO.Utility {
 
         public static string Convert(long num, int nbase)
         {
-            string chlist = CharList;
-            if (nbase < 2 || nbase > chlist.Length)
+            if (nbase < 2 || nbase > CharList.Length)
             {
                 return string.Empty;
             }
@@ -20,11 +19,11 @@ namespace OBNONO.Utility {
             while (num >= nbase)
             {
                 r = (int)(num % nbase);
-                newNumber = chlist[r] + newNumber;
+                newNumber = CharList[r] + newNumber;
                 num /= nbase;
             }
 
-            newNumber = chlist[(int)num] + newNumber;
+            newNumber = CharList[(int)num] + newNumber;
 
             return newNumber;
         }

@@ -79,10 +79,9 @@ namespace OBNONO.Utility
             }
 
             object target = Activator.CreateInstance(type);
-            object source = in_obj;
             foreach (var field in type.GetFields()) {
-                if (field.GetValue(source) != null) {
-                    field.SetValue(target, Cast(field.GetValue(source), field.FieldType));
+                if (field.GetValue(in_obj) != null) {
+                    field.SetValue(target, Cast(field.GetValue(in_obj), field.FieldType));
                 }
             }
             return target;
